@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+[RequireComponent(typeof(UILabel))]
+public class LanguageLabelMulti : LanguageLabel
+{
+    public static List<LanguageLabel> activeLabels;
+    public string[] moreKeys;
+    public string delimiter;
+
+    public override void UpdateLabel()
+    {
+        base.UpdateLabel();
+
+        if (moreKeys.Length == 0)
+            return;
+
+        mLabel.text += delimiter;
+
+        for (int i = 0; i < moreKeys.Length; i++)
+        {
+            var text = LanguageAssets.GetText(moreKeys[i]);
+            if (text != string.Empty)
+            {
+                mLabel.text += text;
+
+                if (i < moreKeys.Length - 1)
+                    mLabel.text += delimiter;
+            }
+            else
+            {
+                Debug.LogWarning("No text found for Key '" + moreKeys[i] + "': " + ParentPath(transform));
+            }
+        }
+    }
+}

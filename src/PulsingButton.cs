@@ -1,0 +1,55 @@
+using UnityEngine;
+
+public class PulsingButton : MonoBehaviour {
+	Vector3 startScale = Vector3.one;
+	
+	UIWidget mSprite;
+	public bool pulseColor;
+	Color startColor;
+	public Color pulsingColor = Color.yellow;
+	
+	public PulsingButton linkedButton;
+	
+	void OnEnable () {
+		startScale = transform.localScale;
+		
+		mSprite = GetComponentInChildren<UISprite>();
+		
+		if(mSprite == null)
+		{
+			mSprite = GetComponentInChildren<UITexture>();
+		}
+		
+		if(mSprite != null)
+		{
+			startColor = mSprite.color;
+		}
+	}
+	
+	void Update () {
+		transform.localScale = startScale*(1f+0.05f*Mathf.Cos(2*Time.realtimeSinceStartup));
+		
+		if(pulseColor && mSprite)
+		{
+			mSprite.color = Color.Lerp(startColor, pulsingColor, 0.5f + Mathf.Cos(2*Time.realtimeSinceStartup)/2);
+		}
+	}
+	
+	void OnClick()
+	{
+		this.enabled = false;
+		if(linkedButton)
+		{
+			linkedButton.enabled = false;
+		}
+	}
+	
+	void OnDisable()
+	{
+		transform.localScale = startScale;	
+		if(pulseColor && mSprite)
+		{
+			mSprite.color = Color.white;
+		}
+	}
+}
