@@ -83,6 +83,7 @@ public class SystemMetaData : MonoBehaviour {
 		}
 		labelsOn = true;
 		labelHolder.SetActive(true);
+		SpawnTutorialFinger(labelHolder);
 	}
 
 	public static bool isAnyLabelActive;

@@ -1,0 +1,19 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+/// <summary>
+/// Keeps the image targets tracked now in scenes without a MainController (the game scene).
+/// ChartTrackableEventHandler adds and removes them.
+/// </summary>
+public class HandleWorldTracking : MonoBehaviour
+{
+	public static HandleWorldTracking i;
+
+	public List<GameObject> knownTrackers = new List<GameObject>();
+
+	void Awake()
+	{
+		i = this;
+	}
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// On each node: its key into the data.csv tables of NodeDescriptors, and the title, definition
+/// and pronunciation copied from them by UpdateText.
+/// </summary>
+public class NodeDefinitionHelper : MonoBehaviour
+{
+	public string key = string.Empty;
+	public string element = string.Empty;
+	public string definition = string.Empty;
+	public string pronounce = string.Empty;
+
+	public void UpdateText()
+	{
+		// NodeDescriptors reports unknown keys itself; the texts stay as they are then.
+		if (!NodeDescriptors.allElements.ContainsKey(key))
+			return;
+
+		element = NodeDescriptors.allElements[key];
+		definition = NodeDescriptors.allDefinitions[key];
+		pronounce = NodeDescriptors.allPronounce[key];
+	}
+}
