@@ -99,6 +99,7 @@ public class InvDatabase : MonoBehaviour
     }
 }
 
+[System.Serializable]
 public class InvBaseItem
 {
     public enum Slot { None, Weapon, Shield, Body, Shoulder, Bracers, Boots, Trinket, _LastDoNotUse }
@@ -110,6 +111,7 @@ public class InvBaseItem
     public GameObject attachment;
 }
 
+[System.Serializable]
 public class InvGameItem
 {
     public enum Quality { Broken, Cursed, Damaged, Worn, Sturdy, Polished, Improved, Crafted, Superior, Enchanted, Epic, Legendary, _LastDoNotUse }

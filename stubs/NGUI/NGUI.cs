@@ -53,12 +53,10 @@ public class UITexture : UIWidget
     public override void MakePixelPerfect()
     {
         if (mainTexture == null) return;
-        mWidth = Size(mainTexture, "width");
-        mHeight = Size(mainTexture, "height");
+        mWidth = mainTexture.width;
+        mHeight = mainTexture.height;
         if (keepAspectRatio != AspectRatioSource.Free && mHeight != 0) aspectRatio = mWidth / (float)mHeight;
     }
-
-    static int Size(Texture t, string n) => (int)(t.GetType().GetProperty(n)?.GetValue(t) ?? t.GetType().GetField(n)?.GetValue(t) ?? 0);
 }
 
 // real NGUI: UIPanel : UIRect : MonoBehaviour
@@ -86,7 +84,6 @@ public class UICamera : MonoBehaviour
 {
     // Stays on the camera that last handled input (the scripts read it outside NGUI events too).
     public static Camera currentCamera;
-    public static GameObject hoveredObject;
     static readonly List<UICamera> list = new List<UICamera>();
     GameObject mPressed;
 
@@ -99,7 +96,6 @@ public class UICamera : MonoBehaviour
             return null;
         }
     }
-    public static bool isOverUI => hoveredObject != null;
 
     protected void OnEnable()
     {
@@ -120,7 +116,6 @@ public class UICamera : MonoBehaviour
         if (cam == null || !cam.isActiveAndEnabled) return;
         currentCamera = cam;
         var over = Physics.Raycast(cam.ScreenPointToRay(Player.MousePosition), out RaycastHit hit) ? hit.collider.gameObject : null;
-        hoveredObject = over;
         if (Player.MouseDown)
         {
             mPressed = over;
@@ -130,7 +125,7 @@ public class UICamera : MonoBehaviour
         {
             var pressed = mPressed;
             mPressed = null;
-            if (pressed != null) pressed.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            pressed.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             if (pressed != null && pressed == over) pressed.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         }
     }
@@ -350,6 +345,7 @@ public static class NGUITools
     public static int RandomRange(int min, int max) => min >= max ? min : UnityEngine.Random.Range(min, max + 1);
 }
 
+[Serializable]
 public class EventDelegate
 {
     public MonoBehaviour target;
