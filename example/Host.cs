@@ -138,7 +138,7 @@ public class Host
     {
         for (int k = 0; k <= n; k++)
         {
-            float half = (200 + delta * k / n) / 2;
+            float half = Math.Max(5, (200 + delta * k / n) / 2);
             Player.Touches.Clear();
             Player.Touches.Add(new Vector2(c.x - half, c.y));
             Player.Touches.Add(new Vector2(c.x + half, c.y));

@@ -59,7 +59,9 @@ namespace Scenes
             }
             var pos = B.Obj("Positioner", data).transform;
             meta.positionerObject = pos;
-            GameObject[] One(string n) => new[] { B.Obj(n, pos) };
+            // Saved showing the whole body: the zoom pieces start hidden (SetZoom never touches them in systems without pieces).
+            bool Shown(string n) => !(n.StartsWith("Head") || n.StartsWith("Torso") || n.StartsWith("Arm") || n.StartsWith("Leg"));
+            GameObject[] One(string n) => new[] { B.Obj(n, pos, active: Shown(n)) };
             meta.maleObjects = One("Male");
             meta.femaleObjects = One("Female");
             meta.wholeBodyObjects = One("Whole");
@@ -70,7 +72,7 @@ namespace Scenes
             meta.labelsToggler = B.Obj("Labels", pos);
             meta.hasPieces = pieces;
             var sub = B.Obj("Extras", pos).AddComponent<MetaDataSubObject>();
-            GameObject[] Extra(string n) => new[] { B.Obj(n, sub.transform) };
+            GameObject[] Extra(string n) => new[] { B.Obj(n, sub.transform, active: Shown(n)) };
             sub.maleObjects = Extra("MaleExtra");
             sub.femaleObjects = Extra("FemaleExtra");
             sub.headObjects = Extra("HeadExtra");
