@@ -15,7 +15,10 @@ namespace Scenes
             GameObject Panel(string name, Transform parent, string title = null, bool active = false)
             {
                 var w = B.Obj(name, parent, 0, 0, 0, active);
-                if (title != null) B.Label("Title", w.transform, title, 0, 120);
+                if (title == null) return w;
+                var ll = B.Label("Title", w.transform, title, 0, 120).gameObject.AddComponent<LanguageLabel>();
+                ll.key = "game_" + name.ToLowerInvariant();
+                ll.useOriginalForEnglish = true;
                 return w;
             }
             void HideShowButton(string name, Transform parent, float x, float y, GameObject hide, GameObject show = null)
@@ -26,8 +29,8 @@ namespace Scenes
             }
             void AgainAndQuit(Transform parent)
             {
-                B.Button("Again", parent, -110, -120, gm, "StartOver");
-                B.Button("Quit", parent, 110, -120, gm, "QuitToMainMenu");
+                B.Button("Again", parent, -110, -280, gm, "StartOver");
+                B.Button("Quit", parent, 110, -280, gm, "QuitToMainMenu");
             }
 
             // The HUD: question, progress and misses, in a wide and a tall layout.
@@ -69,34 +72,36 @@ namespace Scenes
             var correct = Panel("Correct", u, "Correct!");
             gm.hintLabelSystem = B.Label("System", correct.transform, "", 0, 60);
             gm.hintLabelCorrect = B.Label("Hint", correct.transform, "", 0, 0);
-            var next = B.Button("Next", correct.transform, 0, -120, gm, "NewQuestion");
+            var next = B.Button("Next", correct.transform, 0, -280, gm, "NewQuestion");
             next.gameObject.AddComponent<HideShow>().hideThese = B.Arr(correct);
 
             var incorrect = Panel("Incorrect", u, "Try again");
             gm.hintLabelIncorrect = B.Label("Hint", incorrect.transform, "", 0, 0);
-            HideShowButton("OK", incorrect.transform, 0, -120, incorrect);
+            HideShowButton("OK", incorrect.transform, 0, -280, incorrect);
 
             var over = Panel("GameOver", u, "Game over");
             AgainAndQuit(over.transform);
             var winning = Panel("Winning", u);
             AgainAndQuit(winning.transform);
             var loading = Panel("Loading", u, "Loading", true);
+            loading.transform.Find("Title").gameObject.AddComponent<LanguageLabel>().key = "loading";
 
-            // The unlock window, opened by the placemat target on a device that is not authorized.
-            var auth = Panel("Auth", u, "Enter your key");
+            // The unlock window (a banner at the top), opened by the placemat target on a device that is not authorized.
+            var auth = Panel("Auth", u);
+            B.Label("Title", auth.transform, "Enter your key", 0, 260);
             var check = auth.AddComponent<AuthCheck>();
             var entry = B.Obj("KeyEntry", auth.transform);
-            var code = B.Obj("Code", entry.transform, 0, 50);
+            var code = B.Obj("Code", entry.transform, 0, 200);
             B.Box(code, 300, 40);
             check.codeEntry = code.AddComponent<UIInput>();
             check.codeEntry.label = B.Label("Label", code.transform, "");
-            B.Button("Submit", entry.transform, 0, 0, check, "OnCodeSubmit");
-            B.Button("Buy", entry.transform, -110, -60, check, "PurchaseKey");
-            B.Button("Restore", entry.transform, 110, -60, check, "RestoreKey");
+            B.Button("Submit", entry.transform, 0, 150, check, "OnCodeSubmit");
+            B.Button("Buy", entry.transform, -220, 100, check, "PurchaseKey");
+            B.Button("Restore", entry.transform, 0, 100, check, "RestoreKey");
             var help = B.Obj("KeyHelp", auth.transform, 0, 0, 0, false);
-            B.Label("Text", help.transform, "Your key is printed on the chart's packaging");
-            HideShowButton("Help", entry.transform, 0, -120, entry, help);
-            HideShowButton("Back", help.transform, 0, -120, help, entry);
+            B.Label("Text", help.transform, "Your key is printed on the chart's packaging", 0, 200);
+            HideShowButton("Help", entry.transform, 220, 100, entry, help);
+            HideShowButton("Back", help.transform, 0, 100, help, entry);
             var block = B.Obj("InputBlock", auth.transform, 0, 0, -5, false);
             B.Box(block, 4000, 4000);
             check.inputBlock = block;
