@@ -86,12 +86,17 @@ public class Host
     static int I(string s) => int.Parse(s, CultureInfo.InvariantCulture);
     static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-    // "PATH WITH SPACES VALUE": the last word is the value.
+    // "PATH VALUE": both may hold spaces; the path is the shortest prefix that names an object.
     static void Last(string rest, out string path, out string value)
     {
-        int i = rest.LastIndexOf(' ');
-        path = rest.Substring(0, i);
-        value = rest.Substring(i + 1);
+        for (int i = rest.IndexOf(' '); i > 0; i = rest.IndexOf(' ', i + 1))
+            if (Find(rest.Substring(0, i)) != null)
+            {
+                path = rest.Substring(0, i);
+                value = rest.Substring(i + 1);
+                return;
+            }
+        throw new ArgumentException("no object in " + rest);
     }
 
     public static void Frames(int n) { for (int k = 0; k < n; k++) Player.Frame(); }
