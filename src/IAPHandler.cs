@@ -2,10 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-/// <summary>
-/// In-app purchases: asks the store, reports through the static events and remembers unlocked
-/// products in PlayerPrefs ("IAP_" + product id = 1).
-/// </summary>
+// In-app purchases: asks the store, reports through the static events and remembers unlocked products in PlayerPrefs ("IAP_" + id = 1).
 public class IAPHandler : MonoBehaviour
 {
 	public const string fullModeProductID = "com.telranix.anatomychart.fullmodeunlock";

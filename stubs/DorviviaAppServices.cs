@@ -8,6 +8,7 @@ public static class DorviviaAppServices
 
     public static void Reset() { IsExempt = false; }
 
+    // The endpoint ends in "/": a folder path, which no UNITY_WWW_ROOT content can answer.
     public static string GetRedeemURL(string codeSet, string code) =>
-        "https://services.dorvivia.com/redeem?set=" + WebUtility.UrlEncode(codeSet) + "&code=" + WebUtility.UrlEncode(code);
+        "https://services.dorvivia.com/redeem/?set=" + WebUtility.UrlEncode(codeSet) + "&code=" + WebUtility.UrlEncode(code);
 }
