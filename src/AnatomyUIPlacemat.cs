@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-/// <summary>
-/// The placemat HUD's body-part choices: shown for systems that have zoomable parts.
-/// </summary>
+// The placemat HUD's body-part choices: shown for systems that have zoomable parts.
 public class AnatomyUIPlacemat : MonoBehaviour
 {
 	public GameObject[] bodyPartChoices;

@@ -2,10 +2,8 @@ using UnityEngine;
 using System.Collections;
 using Vuforia;
 
-/// <summary>
-/// On each image target: reports found and lost to MainController where one is live, else to
-/// HandleWorldTracking. Finding the chart records "hasScannedChart".
-/// </summary>
+// On each image target: reports found and lost to MainController where one is live, else to
+// HandleWorldTracking. Finding the chart records "hasScannedChart".
 public class ChartTrackableEventHandler : MonoBehaviour, ITrackableEventHandler
 {
 	public bool isTracking = false;

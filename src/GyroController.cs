@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections;
 
-/// <summary>
-/// Turns the VR rig with the device's gyroscope while enabled. ResetOrientation (sent by
-/// MainController when digital mode starts) makes the current heading the forward view.
-/// </summary>
+// Turns the VR rig with the device's gyroscope while enabled. ResetOrientation (sent by
+// MainController when digital mode starts) makes the current heading the forward view.
 public class GyroController : MonoBehaviour
 {
 	Quaternion headingOffset = Quaternion.identity;

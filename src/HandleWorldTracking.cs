@@ -2,10 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-/// <summary>
-/// Keeps the image targets tracked now in scenes without a MainController (the game scene).
-/// ChartTrackableEventHandler adds and removes them.
-/// </summary>
+// Keeps the image targets tracked now in scenes without a MainController (the game scene).
+// ChartTrackableEventHandler adds and removes them.
 public class HandleWorldTracking : MonoBehaviour
 {
 	public static HandleWorldTracking i;

@@ -2,10 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-/// <summary>
-/// The tutorial finger: sits on the first active label under the parent given to SetLabelList,
-/// and hides its children while no label is active.
-/// </summary>
+// The tutorial finger: sits on the first active label under the parent given to SetLabelList,
+// and hides its children while no label is active.
 public class LabelTutorialFinger : MonoBehaviour
 {
 	List<Transform> labels = new List<Transform>();

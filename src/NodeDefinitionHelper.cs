@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections;
 
-/// <summary>
-/// On each node: its key into the data.csv tables of NodeDescriptors, and the title, definition
-/// and pronunciation copied from them by UpdateText.
-/// </summary>
+// On each node: its key into the data.csv tables of NodeDescriptors, and the title, definition
+// and pronunciation copied from them by UpdateText.
 public class NodeDefinitionHelper : MonoBehaviour
 {
 	public string key = string.Empty;

@@ -56,10 +56,10 @@ namespace Scenes
             BuildPlacemat(m);
             Meta.pc = Placemat;
 
-            BuildVR();
             BuildViewer();
             BuildLanguages();
             BuildUnlock();
+            BuildVR();
             BuildOptions();
             BuildSmall();
         }
