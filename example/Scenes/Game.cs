@@ -59,9 +59,16 @@ namespace Scenes
             orient.portraitAssets = hud.transform.Find("Tall").gameObject;
 
             var playing = Panel("Playing", u, null, true);
-            B.Button("Quit", playing.transform, -560, 300, gm, "QuitToMainMenu");
+            var quit = B.Button("Quit", playing.transform, -560, 300, gm, "QuitToMainMenu").gameObject.AddComponent<PositionByScreen>();
+            quit.setX = quit.setY = true;
+            quit.positionByX = -0.5f;
+            quit.offsetX = 80;
+            quit.positionByY = 0.5f;
+            quit.offsetY = -60;
             var pause = B.Obj("Paused", u, 0, -250);
-            B.Label("Text", pause.transform, "Point the camera at the chart to play in AR");
+            var scanText = B.Label("Text", pause.transform, "Point the camera at the chart to play in AR").gameObject.AddComponent<LanguageLabel>();
+            scanText.key = "game_scan";
+            scanText.useOriginalForEnglish = true;
             var scan = B.Obj("Scanline", pause.transform);
             var scanline = pause.AddComponent<PauseScanline>();
             scanline.ping_Line = B.Obj("Ping", pause.transform, 0, 300).transform;
@@ -84,7 +91,7 @@ namespace Scenes
             var winning = Panel("Winning", u);
             AgainAndQuit(winning.transform);
             var loading = Panel("Loading", u, "Loading", true);
-            loading.transform.Find("Title").gameObject.AddComponent<LanguageLabel>().key = "loading";
+            loading.transform.Find("Title").GetComponent<LanguageLabel>().key = "loading";
 
             // The unlock window (a banner at the top), opened by the placemat target on a device that is not authorized.
             var auth = Panel("Auth", u);
