@@ -75,8 +75,8 @@ public class UIDrawCall : MonoBehaviour
 
 public class UIRoot : MonoBehaviour
 {
-    public int manualHeight = 720;
-    public int activeHeight { get => manualHeight; set => manualHeight = value; }
+    // Pixel-perfect: the UI is as many units tall as the screen is pixels (UICamera keeps its camera so).
+    public int activeHeight => Screen.height;
 }
 
 // Turns the host's pointer into NGUI events: OnPress(true/false) and OnClick to the collider's GameObject.
@@ -114,6 +114,7 @@ public class UICamera : MonoBehaviour
     {
         var cam = GetComponent<Camera>();
         if (cam == null || !cam.isActiveAndEnabled) return;
+        cam.orthographicSize = Screen.height / 2f;
         currentCamera = cam;
         var over = Physics.Raycast(cam.ScreenPointToRay(Player.MousePosition), out RaycastHit hit) ? hit.collider.gameObject : null;
         if (Player.MouseDown)
