@@ -7,6 +7,10 @@ public static class Program
         var host = new Host();
         host.Start();
         string line;
-        while ((line = Console.ReadLine()) != null) host.Exec(line);
+        while ((line = Console.ReadLine()) != null)
+        {
+            try { host.Exec(line); }
+            catch (Exception e) { Console.WriteLine("error: " + e.Message); }
+        }
     }
 }
