@@ -33,7 +33,6 @@ namespace Vuforia
         readonly List<ITrackableEventHandler> handlers = new List<ITrackableEventHandler>();
 
         public Status CurrentStatus { get; private set; }
-        public string TrackableName => name;
 
         void Awake()
         {
@@ -49,7 +48,6 @@ namespace Vuforia
                 handlers.Add(trackableEventHandler);
         }
 
-        public bool UnregisterTrackableEventHandler(ITrackableEventHandler trackableEventHandler) => handlers.Remove(trackableEventHandler);
 
         // host: the camera found or lost this target
         public void SetTracked(bool found)

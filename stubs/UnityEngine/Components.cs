@@ -11,7 +11,6 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
 
         // The first enabled camera on an active object tagged "MainCamera".
         public static Camera main
@@ -222,8 +221,6 @@ namespace UnityEngine
             if (colors == null || colors.Length != pixels.Length) throw new ArgumentException("SetPixels: array size does not match the texture");
             Array.Copy(colors, pixels, pixels.Length);
         }
-        public Color GetPixel(int x, int y) => pixels[Mathf.Clamp(y, 0, h - 1) * w + Mathf.Clamp(x, 0, w - 1)];
-        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = c; }
         public void Apply() { }
     }
 

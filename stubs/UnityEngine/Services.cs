@@ -159,11 +159,7 @@ namespace UnityEngine
         public static string GetString(string key) => Get(key, "");
         public static string GetString(string key, string defaultValue) => Get(key, defaultValue);
         public static void SetInt(string key, int value) { T[key] = value; }
-        public static void SetFloat(string key, float value) { T[key] = value; }
         public static void SetString(string key, string value) { T[key] = value ?? ""; }
-        public static bool HasKey(string key) => key != null && T.ContainsKey(key);
-        public static void DeleteKey(string key) { if (key != null) T.Remove(key); }
-        public static void DeleteAll() { T.Clear(); }
     }
 
     public class Gyroscope
@@ -177,10 +173,7 @@ namespace UnityEngine
         internal static bool gyroEnabled;
         public static Vector3 mousePosition => Player.MousePosition;
         public static bool GetMouseButtonDown(int button) => button == 0 && Player.MouseDown;
-        public static bool GetMouseButton(int button) => button == 0 && Player.MouseHeld;
-        public static bool GetMouseButtonUp(int button) => button == 0 && Player.MouseUp;
         public static bool GetKeyDown(KeyCode key) => Player.KeysDown.Contains(key);
-        public static int touchCount => Player.Touches.Count;
         public static Gyroscope gyro => new Gyroscope();
     }
 
@@ -198,7 +191,6 @@ namespace UnityEngine
         public static DeviceType deviceType => DeviceType.Desktop;
         public static string deviceModel => RuntimeInformation.OSDescription + " " + RuntimeInformation.OSArchitecture;
         public static string deviceUniqueIdentifier => Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(Environment.MachineName))).ToLowerInvariant();
-        public static int processorCount => Environment.ProcessorCount;
         public static int systemMemorySize => (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024));
         public static string graphicsDeviceName => "None";
         public static string graphicsDeviceVendor => "None";
