@@ -17,6 +17,7 @@ public class Host
     {
         RestoreStatics();
         AppStore.Reset();
+        DorviviaAppServices.Reset();
         Player.Reset();
         Player.SceneBuilders["Preloader"] = Scenes.Preloader.Build;
         Player.SceneBuilders["ExploreMode"] = Scenes.Explore.Build;

@@ -46,7 +46,15 @@ public class ExploreTests
         Assert.False(M.loadingExplorePanel.gameObject.activeSelf);
         Assert.Equal(MainController.AppMode.Menu, M.cMode);
         Assert.True(M.chartIsClosed);
+
+        // With no tracker in view the first press goes straight to the menu and resets the model.
+        h.Run("click UI Root/MainMenu/MainPanel/Explore", "frames 1", "click UI Root/MainMenu/ExplorePanel/Start",
+            "click Chart/StandardAR/ClosedColliders/OpenChart", "wait 5", "drag 640 360 740 360 10", "track Chart lost");
+        Assert.NotEqual(Quaternion.identity, M.digitalChartLeftHinge.transform.localRotation);
+        h.Run("click UI Root/HUD/Menu", "frames 1");
+        Assert.True(M.mainMenu.activeSelf && M.chartIsClosed);
         Assert.Equal(M.interactableStartPos.localPosition, M.systemDataTransform.transform.localPosition);
+        Assert.Equal(Quaternion.identity, M.systemDataTransform.transform.localRotation);
         Assert.Equal(Quaternion.identity, M.digitalChartLeftHinge.transform.localRotation);
         Assert.Equal(0, Player.ErrorCount);
     }

@@ -16,18 +16,18 @@ public class StartupTests
 
         var host = TestHost.Start("Android", web);
         var bar = Host.Need<UISlider>("UI Root/LoadingBar");
-        float seen = 0;
+        bool between = false;
         for (int i = 0; i < 120 && Player.CurrentScene == "Preloader"; i++)
         {
             host.Run("frames 1");
-            if (bar) seen = Mathf.Max(seen, bar.value);
+            if (bar) between |= bar.value > 0 && bar.value < 1;
         }
         host.Run("frames 60");
 
         Assert.True(File.Exists(Path.Combine(TestHost.Dir, "localization_text.csv")));
         Assert.True(File.Exists(Path.Combine(TestHost.Dir, "Vuforia/AnatomyChart.xml")));
         Assert.True(File.Exists(Path.Combine(TestHost.Dir, "Vuforia/AnatomyChart.dat")));
-        Assert.True(seen > 0);
+        Assert.True(between);
         Assert.Equal("ExploreMode", Player.CurrentScene);
         Assert.True(MainController.i.mainMenu.activeInHierarchy);
         Assert.Equal(0, Player.ErrorCount);

@@ -9,6 +9,7 @@ namespace Scenes
         {
             var ui = Ui.Root("UI Root");
             var bar = B.Obj("LoadingBar", ui.transform, 0, -200).AddComponent<UISlider>();
+            bar.value = 0;
             B.Sprite("Foreground", bar.transform);
             var go = B.Obj("Preloader");
             go.AddComponent<RestoreDatasets>();

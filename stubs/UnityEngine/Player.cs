@@ -124,7 +124,7 @@ namespace UnityEngine
             }
             if (loadOp != null)
             {
-                if (loadOp.prog < 0.5f) loadOp.prog = 0.5f;
+                if (loadOp.prog < 0.85f) loadOp.prog = Mathf.Min(0.9f, loadOp.prog + 0.3f);
                 else
                 {
                     var op = loadOp;
