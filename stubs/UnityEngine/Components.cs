@@ -130,11 +130,8 @@ namespace UnityEngine
 
     public sealed class ParticleSystem : Component
     {
-        bool? playing;
         public bool playOnAwake { get; set; } = true;
-        public bool isPlaying => playing ?? playOnAwake;
-        public void Play() { playing = true; }
-        public void Stop() { playing = false; }
+        public void Stop() { }
         public void Clear() { }
     }
 
@@ -154,7 +151,6 @@ namespace UnityEngine
         public Texture mainTexture { get; set; }
         public Vector2 mainTextureOffset { get; set; }
         public int renderQueue { get; set; } = 2000;
-        public Color color { get; set; } = Color.white;
 
         public Material() { }
         public Material(Material source)
@@ -164,7 +160,6 @@ namespace UnityEngine
             mainTexture = source.mainTexture;
             mainTextureOffset = source.mainTextureOffset;
             renderQueue = source.renderQueue;
-            color = source.color;
         }
     }
 
@@ -180,12 +175,11 @@ namespace UnityEngine
     {
         Color[] pixels;
         internal byte[] encoded;
-        public TextureFormat format { get; private set; }
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
-            w = width; h = height; format = textureFormat;
+            w = width; h = height;
             pixels = new Color[Math.Max(0, width * height)];
         }
 
@@ -228,11 +222,8 @@ namespace UnityEngine
     {
         readonly byte[] data;
         string decoded;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { decoded = text ?? ""; data = Encoding.UTF8.GetBytes(decoded); }
         internal TextAsset(string name, byte[] bytes) { this.name = name; data = bytes ?? Array.Empty<byte>(); }
         public string text => decoded ??= Assets.Decode(data);
-        public byte[] bytes => data;
         public override string ToString() => text;
     }
 

@@ -93,12 +93,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.Out.WriteLine("[Log] " + message); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Console.Out.WriteLine("[Warning] " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Player.ErrorCount++; Console.Out.WriteLine("[Error] " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogException(Exception e) { LogError(e); }
     }
 
     // Kept in memory; Save writes persistentDataPath/PlayerPrefs.txt (lines "key\ttype\tvalue"), read back on first use.
@@ -154,8 +150,6 @@ namespace UnityEngine
         static V Get<V>(string key, V defaultValue) => key != null && T.TryGetValue(key, out object o) && o is V v ? v : defaultValue;
         public static int GetInt(string key) => Get(key, 0);
         public static int GetInt(string key, int defaultValue) => Get(key, defaultValue);
-        public static float GetFloat(string key) => Get(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => Get(key, defaultValue);
         public static string GetString(string key) => Get(key, "");
         public static string GetString(string key, string defaultValue) => Get(key, defaultValue);
         public static void SetInt(string key, int value) { T[key] = value; }
