@@ -131,6 +131,8 @@ public class GameTests
         {
             h.Run($"screen {w} {ht}");
             Assert.Equal(y, gm.gameCamera.transform.position.y, 2);
+            Assert.Equal(w > ht, Host.Find("UI Root/HUD/Wide").gameObject.activeSelf);
+            Assert.Equal(w < ht, Host.Find("UI Root/HUD/Tall").gameObject.activeSelf);
         }
         Assert.Equal(0, Player.ErrorCount);
     }

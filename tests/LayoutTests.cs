@@ -18,7 +18,8 @@ public class LayoutTests
             Assert.Equal(!portrait, T("UI Root/HUD/Layout/Landscape").gameObject.activeSelf);
             Assert.Equal(new Vector3(-w / 2 + 70, hgt / 2 - 40, 0), T("UI Root/HUD/Back").localPosition);
             Assert.Equal(new Vector3(-w / 2 + 210, hgt / 2 - 40, 0), T("UI Root/HUD/Menu").localPosition);
-            Assert.Equal(w / 2, MainController.i.currentSystemLabel.lineWidth);
+            Assert.Equal(!portrait, MainController.i.currentSystemLabel.gameObject.activeInHierarchy);
+            if (!portrait) Assert.Equal(w / 2, MainController.i.currentSystemLabel.lineWidth);
             // Portrait-only strip: screen-wide in portrait, back to unit scale in landscape.
             Assert.Equal(portrait ? new Vector3(w, 1, 1) : Vector3.one, T("UI Root/HUD/BottomStrip").localScale);
             var over = MainController.i.digitalPauseOverride.GetComponent<UISprite>();

@@ -41,6 +41,11 @@ public class PlacematTests
         Assert.True(P.interactiveUI.activeSelf && S.name.StartsWith("09_All"));
         Assert.False(P.startTrigger.activeSelf);
 
+        // The loaded model turns by itself once its intro animation has played.
+        var turned = S.objectRotation.transform.localRotation;
+        h.Run("frames 30");
+        Assert.NotEqual(turned, S.objectRotation.transform.localRotation);
+
         h.Run("click " + UI + "Sys5", "wait 1");
         Assert.StartsWith("05_Muscular", S.name);
         Assert.Equal(MainController.SystemChoice.Muscular, MainController.i.cSystem);

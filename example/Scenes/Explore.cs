@@ -288,11 +288,11 @@ namespace Scenes
             Hud = hud.transform;
             Btn("Back", Hud, -570, 320, m, "SelectBack", "btn_back", 120);
             Btn("Menu", Hud, -430, 320, m, "BackToMenu", "menu_home", 120);
-            m.currentSystemLabel = B.Label("SystemLabel", Hud, "", 0, 320);
             m.backgroundToggle = new[] { B.Sprite("Overlay", Hud).gameObject };
             var layout = B.Obj("Layout", Hud).AddComponent<ToggleLandscapePortraitAssets>();
             layout.landscapeAssets = B.Obj("Landscape", layout.transform);
             layout.portraitAssets = B.Obj("Portrait", layout.transform, active: false);
+            m.currentSystemLabel = B.Label("SystemLabel", layout.landscapeAssets.transform, "", 0, 320);
             m.currentSystemLabelPortrait = B.Label("SystemLabel", layout.portraitAssets.transform, "", 0, 560);
             var ih = InteractablesH = (m.interactablesH = B.Obj("InteractablesH", layout.landscapeAssets.transform, active: false)).transform;
             var iv = (m.interactablesV = B.Obj("InteractablesV", layout.portraitAssets.transform, active: false)).transform;

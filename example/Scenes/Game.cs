@@ -176,15 +176,15 @@ namespace Scenes
             AudioSource Sfx(string name)
             {
                 var a = B.Obj(name, gm.transform).AddComponent<AudioSource>();
-                a.clip = new AudioClip();
+                a.clip = new AudioClip { name = name };
                 return a;
             }
             gm.SFX_buzzer = Sfx("SFX_buzzer");
             gm.SFX_cheering = Sfx("SFX_cheering");
             gm.SFX_correct = Sfx("SFX_correct");
             gm.SFX_woosh = Sfx("SFX_woosh");
-            gm.BGM_standard = new AudioClip();
-            gm.BGM_winner = new AudioClip();
+            gm.BGM_standard = new AudioClip { name = "BGM_standard" };
+            gm.BGM_winner = new AudioClip { name = "BGM_winner" };
 
             gm.questionLabelW = labels[0];
             gm.questionLabelH = labels[1];
