@@ -47,8 +47,8 @@ public class EmailOnClick : MonoBehaviour {
 		//unsubscribe for the event
 		EtceteraAndroidManager.alertButtonClickedEvent -= HandleAlert;
 
-		//0 was "yes", 1 was "no"
-		if(response == "Yes"){
+		//the positive button carries the localized "yes"
+		if(response == LanguageAssets.GetText("btn_yes")){
 			OpenEmail();
 		}
 	}

@@ -62,6 +62,9 @@ public class OptionsTests
 
         h.Run("click " + Opt + "Support");
         Assert.DoesNotContain("[OpenURL]", h.Run("alert No", "frames 5"));
+        LanguageAssets.SetLanguage("Spanish");
+        h.Run("click " + Opt + "Support");
+        Assert.Contains(mail, h.Run("alert Sí"));
 
         h.Run("click " + Opt + "Credits", "frames 60");
         Assert.Contains("[WebView] http://anatomy-chart.example", h.Run("click UI Root/MainMenu/CreditsPanel/Website"));
