@@ -14,8 +14,6 @@ public static class B
         return go;
     }
 
-    public static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
-
     public static BoxCollider Box(GameObject go, float w, float h, float d = 1)
     {
         var c = go.AddComponent<BoxCollider>();
@@ -53,6 +51,15 @@ public static class B
         m.target = target;
         m.functionName = functionName;
         return m;
+    }
+
+    // A button that hides some objects and shows others when clicked.
+    public static HideShow HideShow(Component button, GameObject[] hide, params GameObject[] show)
+    {
+        var h = button.gameObject.AddComponent<HideShow>();
+        h.hideThese = hide;
+        h.showThese = show;
+        return h;
     }
 
     public static T[] Arr<T>(params T[] items) { return items; }

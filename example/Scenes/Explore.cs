@@ -78,13 +78,6 @@ namespace Scenes
             return b;
         }
 
-        static void Swap(Component button, GameObject[] hide, params GameObject[] show)
-        {
-            var h = button.gameObject.AddComponent<HideShow>();
-            h.hideThese = hide;
-            h.showThese = show;
-        }
-
         // An image target 10 units ahead of the AR camera: its local y faces the camera, its z is up.
         static Transform Target(string name)
         {
@@ -256,18 +249,18 @@ namespace Scenes
             Btn("Explore", main.transform, 0, 80, m, "LoadExplore", "menu_explore", 360);
             Btn("Digital", main.transform, 0, 0, m, "LoadVR", "menu_digital", 360);
             Btn("Game", main.transform, 0, -80, m, "OpenGame", "menu_game", 360);
-            Swap(Btn("Options", main.transform, 0, -160, null, null, "menu_options", 360), new[] { main.gameObject }, opt.gameObject);
+            B.HideShow(Btn("Options", main.transform, 0, -160, null, null, "menu_options", 360), new[] { main.gameObject }, opt.gameObject);
             var chartHelp = Text("ChartHelp", exp.transform, "scan_chart", 0, 150).gameObject;
             var placematHelp = Text("PlacematHelp", exp.transform, "placemat_help", 0, 100).gameObject;
-            Swap(Btn("Start", exp.transform, 0, -60, m, "StartExplore", "menu_start"), new[] { menu }, none);
+            B.HideShow(Btn("Start", exp.transform, 0, -60, m, "StartExplore", "menu_start"), new[] { menu }, none);
             Btn("Back", exp.transform, 0, -140, m, "BackToMenu", "btn_back");
             Text("Title", vrp.transform, "menu_digital", 0, 150);
-            Swap(Btn("Start", vrp.transform, 0, -60, m, "StartDigital", "menu_start"), new[] { menu }, none);
+            B.HideShow(Btn("Start", vrp.transform, 0, -60, m, "StartDigital", "menu_start"), new[] { menu }, none);
             Btn("Back", vrp.transform, 0, -140, m, "BackToMenu", "btn_back");
             Text("Text", cred.transform, "credits_text", 0, 100);
             Btn("Back", cred.transform, 0, -140, m, "MenuFromCredits", "btn_back");
             Btn("Credits", opt.transform, 0, -60, m, "LoadCredits", "menu_credits");
-            Swap(Btn("Back", opt.transform, 0, -140, null, null, "btn_back"), new[] { opt.gameObject }, main.gameObject);
+            B.HideShow(Btn("Back", opt.transform, 0, -140, null, null, "btn_back"), new[] { opt.gameObject }, main.gameObject);
 
             // Pause screen, behind the HUD: only its override (hidden in digital and viewer modes) blocks taps.
             m.pauseScreen = B.Obj("PauseScreen", u, 0, 0, 50, false);
@@ -281,7 +274,7 @@ namespace Scenes
             var unl = m.unlockedDigitalModePrompt = B.Obj("UnlockedPrompt", u, 0, 0, -60, false);
             B.Box(B.Obj("Blocker", unl.transform, 0, 0, 1), 4000, 4000);
             Text("Text", unl.transform, "unlock_done", 0, 60);
-            Swap(Btn("Close", unl.transform, 0, -60, null, null, "btn_back"), new[] { unl }, none);
+            B.HideShow(Btn("Close", unl.transform, 0, -60, null, null, "btn_back"), new[] { unl }, none);
 
             // Standard HUD: back and menu, the system label and the interactables shown while the chart is open.
             var hud = m.HUD_Standard = B.Obj("HUD", u, active: false);

@@ -1,5 +1,4 @@
 // "ExploreMode" unlock screens: the key window (AuthCheck), the purchase menu, the digital-mode purchase prompt and the badge.
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace Scenes
@@ -38,9 +37,9 @@ namespace Scenes
             Btn("Restore", entry.transform, 0, -70, check, "RestoreKey", "unlock_restore");
             var help = check.keyHelp = B.Obj("KeyHelp", auth.transform, 0, 0, 0, false);
             Text("Text", help.transform, "unlock_key_help", 0, 40);
-            Swap(Btn("Help", entry.transform, 180, -70, null, null, "unlock_help"), new[] { entry }, help);
-            Swap(Btn("Back", help.transform, 0, -70, null, null, "btn_back"), new[] { help }, entry);
-            Swap(Btn("Close", entry.transform, 0, -140, null, null, "unlock_cancel"), new[] { auth }, new GameObject[0]);
+            B.HideShow(Btn("Help", entry.transform, 180, -70, null, null, "unlock_help"), new[] { entry }, help);
+            B.HideShow(Btn("Back", help.transform, 0, -70, null, null, "btn_back"), new[] { help }, entry);
+            B.HideShow(Btn("Close", entry.transform, 0, -140, null, null, "unlock_cancel"), new[] { auth }, new GameObject[0]);
             check.inputBlock = B.Obj("InputBlock", auth.transform, 0, 0, -5, false);
             B.Box(check.inputBlock, 4000, 4000);
             PlacematTracker.authCheck = auth;
@@ -54,7 +53,7 @@ namespace Scenes
             Send("Cancel", menu.transform, 180, -40, "unlock_cancel", pgo, "ButtonCancel");
 
             var badge = BuyBadge = Btn("BuyBadge", MenuPanel.transform, 0, -240, null, null, "unlock_badge", 360).gameObject;
-            Swap(badge.GetComponent<UIButton>(), new GameObject[0], menu);
+            B.HideShow(badge.GetComponent<UIButton>(), new GameObject[0], menu);
             badge.AddComponent<TurnOffWhenDigitalPurchase>();
 
             // Digital mode: the prompt keeps its purchase window up while locked; it stays behind the main menu as the HUD does.
@@ -64,11 +63,6 @@ namespace Scenes
             Send("Buy", vw.transform, -180, -40, "unlock_buy", pgo, "ButtonBuy");
             Send("Restore", vw.transform, 0, -40, "unlock_restore", pgo, "ButtonRestore");
             Btn("Menu", vw.transform, 180, -40, Main, "BackToMenu", "menu_home");
-            // BuildVR runs first: while the window shows, the VR view is off.
-            var over = new List<GameObject>(Gyro.overrideVRObjects ?? new GameObject[0]);
-            over.RemoveAll(o => o == null || o == vw);
-            over.Add(vw);
-            Gyro.overrideVRObjects = over.ToArray();
         }
     }
 }

@@ -48,7 +48,7 @@ namespace Scenes
             var main = MenuPanel.gameObject;
             var panel = B.Obj("VideosPanel", Menu.transform, active: false);
             var pt = panel.transform;
-            Swap(Btn("Videos", main.transform, -480, -290, null, null, "menu_videos", 240), new[] { main }, panel);
+            B.HideShow(Btn("Videos", main.transform, -480, -290, null, null, "menu_videos", 240), new[] { main }, panel);
             Text("Title", pt, "menu_videos", 0, 250);
             var hint = Text("FindVideos", pt, "videos_find", 0, -200).gameObject;
             hint.SetActive(false);
@@ -64,7 +64,7 @@ namespace Scenes
                 entry.videoName = names[i];
                 entry.findVideosToUnlock = hint;
             }
-            Swap(Btn("Back", pt, 0, -280, null, null, "btn_back"), new[] { panel }, main);
+            B.HideShow(Btn("Back", pt, 0, -280, null, null, "btn_back"), new[] { panel }, main);
         }
     }
 }

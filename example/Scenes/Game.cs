@@ -23,9 +23,7 @@ namespace Scenes
             }
             void HideShowButton(string name, Transform parent, float x, float y, GameObject hide, GameObject show = null)
             {
-                var hs = B.Button(name, parent, x, y).gameObject.AddComponent<HideShow>();
-                hs.hideThese = B.Arr(hide);
-                hs.showThese = show != null ? B.Arr(show) : new GameObject[0];
+                B.HideShow(B.Button(name, parent, x, y), B.Arr(hide), show != null ? B.Arr(show) : new GameObject[0]);
             }
             void AgainAndQuit(Transform parent)
             {
