@@ -126,6 +126,13 @@ public class ExploreTests
         Assert.Equal(-320, zoom.localPosition.y, 1);
         h.Run("click " + IH + "SystemDropdown", "wait 1", "click " + IH + "SystemDropdown/Close", "wait 1");
         Assert.Equal(-320, Go(IH + "SystemDropdown").transform.localPosition.y, 1);
+
+        // A chart tap on a whole-body-only system drops a part zoom too.
+        h.Run("click Chart/StandardAR/Area5", "wait 2", "click " + IH + "ZoomDropdown", "wait 1", "click " + IH + "ZoomDropdown/Item1", "wait 1.5",
+            "click Chart/StandardAR/Area2", "wait 2");
+        Assert.Equal("Male_Respiratory", SystemMetaData.i.currentObject.name);
+        Assert.True(SystemMetaData.i.objectZooms[0].activeSelf);
+        Assert.False(SystemMetaData.i.objectZooms[1].activeSelf);
         Assert.Equal(0, Player.ErrorCount);
     }
 
