@@ -12,5 +12,7 @@ public static class Program
             try { host.Exec(line); }
             catch (Exception e) { Console.WriteLine("error: " + e.Message); }
         }
+        // Input ends where the app quits: Unity saves the preferences then.
+        UnityEngine.PlayerPrefs.Save();
     }
 }

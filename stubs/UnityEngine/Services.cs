@@ -48,12 +48,18 @@ namespace UnityEngine
             var uri = new Uri(url);
             if (uri.IsFile) return uri.LocalPath;
             if (uri.Scheme != "http" && uri.Scheme != "https") { error = "Unsupported protocol " + uri.Scheme; return null; }
-            string root = Environment.GetEnvironmentVariable("UNITY_WWW_ROOT");
-            if (string.IsNullOrEmpty(root) || !Directory.Exists(root)) { error = "Cannot resolve destination host (" + uri.Host + "): no UNITY_WWW_ROOT folder serves the web"; return null; }
+            string root = WebRoot;
+            if (root == null) { error = "Cannot resolve destination host (" + uri.Host + "): no UNITY_WWW_ROOT folder serves the web"; return null; }
             string hostDir = Path.GetFullPath(Path.Combine(root, uri.Host));
             string path = Path.GetFullPath(Path.Combine(hostDir, Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/')));
             if (!path.StartsWith(hostDir + Path.DirectorySeparatorChar)) { error = "403 Forbidden"; return null; }
             return path;
+        }
+
+        // The folder that serves the web, or null when UNITY_WWW_ROOT is unset or not a folder (no network).
+        internal static string WebRoot
+        {
+            get { string root = Environment.GetEnvironmentVariable("UNITY_WWW_ROOT"); return string.IsNullOrEmpty(root) || !Directory.Exists(root) ? null : root; }
         }
 
         public bool isDone => true;
@@ -85,7 +91,7 @@ namespace UnityEngine
         }
         public static RuntimePlatform platform =>
             Enum.TryParse(Environment.GetEnvironmentVariable("UNITY_PLATFORM"), true, out RuntimePlatform p) && Enum.IsDefined(typeof(RuntimePlatform), p) ? p : RuntimePlatform.LinuxPlayer;
-        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static NetworkReachability internetReachability => WWW.WebRoot == null ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
         public static void OpenURL(string url) { Console.Out.WriteLine("[OpenURL] " + url); }
         public static AsyncOperation LoadLevelAsync(string levelName) => Player.LoadLevelAsync(levelName);
     }
