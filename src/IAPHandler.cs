@@ -22,12 +22,6 @@ public class IAPHandler : MonoBehaviour
 
 	void Awake()
 	{
-		// One handler lives through every scene; a later copy removes itself.
-		if (i != null && i != this)
-		{
-			Destroy(gameObject);
-			return;
-		}
 		i = this;
 		DontDestroyOnLoad(gameObject);
 	}

@@ -12,16 +12,6 @@ public class LabelTutorialFinger : MonoBehaviour
 	{
 		labels.Clear();
 		CollectNodes(labelParent);
-
-		// Without Node components the parent's other children are the labels.
-		if (labels.Count == 0)
-		{
-			foreach (Transform child in labelParent)
-			{
-				if (child != transform)
-					labels.Add(child);
-			}
-		}
 	}
 
 	void CollectNodes(Transform parent)

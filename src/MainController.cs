@@ -574,9 +574,9 @@ public class MainController : MonoBehaviour
                             if (dropDown.dropdownDisabler)
                             {
                                 // Indices 2, 3, 6, 8 and 9 (Respiratory, URE, Integumentary,
-                                // Digestive, Everything) disable the sex dropdown. The same set
-                                // forces BodyZoom.Body above and in SetSystemChoice, so keep the
-                                // lists in step.
+                                // Digestive, Everything) disable the sex dropdown. SetSystemChoice
+                                // uses the same set to force BodyZoom.Body, so keep the two lists
+                                // in step.
                                 dropDown.ToggleDropdown(!(i == 2 || i == 3 || i == 6 || i == 8 || i == 9));
                             }
                         }

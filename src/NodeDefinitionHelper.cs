@@ -12,10 +12,6 @@ public class NodeDefinitionHelper : MonoBehaviour
 
 	public void UpdateText()
 	{
-		// NodeDescriptors reports unknown keys itself; the texts stay as they are then.
-		if (!NodeDescriptors.allElements.ContainsKey(key))
-			return;
-
 		element = NodeDescriptors.allElements[key];
 		definition = NodeDescriptors.allDefinitions[key];
 		pronounce = NodeDescriptors.allPronounce[key];

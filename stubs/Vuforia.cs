@@ -48,7 +48,6 @@ namespace Vuforia
                 handlers.Add(trackableEventHandler);
         }
 
-
         // host: the camera found or lost this target
         public void SetTracked(bool found)
         {

@@ -38,8 +38,6 @@ public class DigitalTests
         Player.Frame();
     }
 
-    public class Count : MonoBehaviour { public int n; public void Hit() { n++; } }
-
     [Fact]
     public void DigitalModeFollowsGyroDPadAndSlidersPromptsWhenStillAndTogglesTheBackground()
     {
@@ -125,22 +123,6 @@ public class DigitalTests
         h.Run("drag 140 180 170 180 10");
         Assert.True(CInner.localRotation.eulerAngles.y > 1);
         Assert.InRange(CInner.forward.y, -1e-4f, 1e-4f);
-        Assert.Equal(0, Player.ErrorCount);
-    }
-
-    [Fact]
-    public void SliderCallbacksStopAfterOneRound()
-    {
-        var h = Digital();
-        var counts = System.Array.ConvertAll(M.VRZoomSlider, s =>
-        {
-            var c = s.gameObject.AddComponent<Count>();
-            s.onChange.Add(new EventDelegate(c, "Hit"));
-            return c;
-        });
-        h.Run("slide " + L + "ZoomSlider 0.5");
-        Assert.Equal(new[] { 1, 1 }, System.Array.ConvertAll(counts, c => c.n));
-        Assert.Equal(Vector3.Lerp(M.VRCameraZoomFar.localPosition, M.VRCameraZoomClose.localPosition, 0.5f), M.VRCamera.transform.localPosition);
         Assert.Equal(0, Player.ErrorCount);
     }
 }

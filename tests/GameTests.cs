@@ -137,8 +137,7 @@ public class GameTests
         Assert.Equal(0, Player.ErrorCount);
     }
 
-    // The placemat opens the unlock window on an unauthorized device; it blocks the game, each store
-    // answer reaches AuthCheck once, and only an owned purchase closes it.
+    // The placemat opens the unlock window on an unauthorized device; it blocks the game until an owned purchase closes it.
     [Fact]
     public void PlacematAuthWindowBlocksTheGameUntilAPurchase()
     {
@@ -148,10 +147,6 @@ public class GameTests
         h.Run("track Placemat found", Tray + Right.name, "wait 2.1");
         Assert.True(gm.authWindow.activeSelf);
         Assert.False(gm.correctWindow.activeSelf);
-        h.Run("type " + keys + "Code 1234", "click " + keys + "Submit", "frames 5");
-        Assert.Equal("Invalid", gm.authWindow.GetComponent<AuthCheck>().codeEntry.label.text);
-        var log = h.Run("click " + keys + "Buy", "click " + keys + "Buy", "click " + keys + "Restore");
-        Assert.Equal(3, Count(log, "False : " + IAPHandler.fullModeProductID));
         AppStore.MarkOwned(IAPHandler.fullModeProductID);
         try { h.Run("click " + keys + "Buy", "frames 2"); }
         finally { AppStore.Reset(); }

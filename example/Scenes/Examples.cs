@@ -5,7 +5,7 @@ namespace Scenes
 {
     public static class Examples
     {
-        static readonly (string name, InvBaseItem.Slot slot)[] Items =
+        public static readonly (string name, InvBaseItem.Slot slot)[] Items =
         {
             ("Sword", InvBaseItem.Slot.Weapon), ("Axe", InvBaseItem.Slot.Weapon),
             ("Shield", InvBaseItem.Slot.Shield), ("Breastplate", InvBaseItem.Slot.Body),
@@ -21,14 +21,7 @@ namespace Scenes
             var db = B.Obj("Database").AddComponent<InvDatabase>();
             for (int k = 0; k < Items.Length; k++)
             {
-                var path = "Examples/" + Items[k].name;
-                if (!Player.Prefabs.TryGetValue(path, out var prefab))
-                {
-                    prefab = B.Obj(Items[k].name);
-                    B.Obj("Mesh", prefab.transform, 0, 0.5f);
-                    Player.AddPrefab(path, prefab);
-                }
-                db.items.Add(new InvBaseItem { id16 = k, name = Items[k].name, slot = Items[k].slot, minItemLevel = 1, maxItemLevel = 10, attachment = prefab });
+                db.items.Add(new InvBaseItem { id16 = k, name = Items[k].name, slot = Items[k].slot, minItemLevel = 1, maxItemLevel = 10, attachment = Player.Prefabs["Examples/" + Items[k].name] });
             }
 
             // The character: equipment, the items it starts with, an attachment point per slot.

@@ -137,6 +137,7 @@ namespace Scenes
             m.digitalObjectPivot = B.Obj("DigitalPivot", VRWorld).transform;
             m.vrPivotToggle = B.Obj("PivotRing", VRWorld, 0, -2.2f, 0, false);
             m.vrBackground = B.Obj("Background", VRWorld, 0, 0, 30);
+            m.vrBackground.AddComponent<Renderer>();
             m.CaveModeCameraPivot = B.Obj("CaveModeCameraPivot", VRWorld, 0, -0.35f).transform;
             m.VRGyroController = B.Obj("VRGyroController", m.CaveModeCameraPivot);
             m.VRGyroController.AddComponent<GyroController>();
@@ -250,8 +251,8 @@ namespace Scenes
             Btn("Digital", main.transform, 0, 0, m, "LoadVR", "menu_digital", 360);
             Btn("Game", main.transform, 0, -80, m, "OpenGame", "menu_game", 360);
             B.HideShow(Btn("Options", main.transform, 0, -160, null, null, "menu_options", 360), new[] { main.gameObject }, opt.gameObject);
-            var chartHelp = Text("ChartHelp", exp.transform, "scan_chart", 0, 150).gameObject;
-            var placematHelp = Text("PlacematHelp", exp.transform, "placemat_help", 0, 100).gameObject;
+            Text("ChartHelp", exp.transform, "scan_chart", 0, 150);
+            Text("PlacematHelp", exp.transform, "placemat_help", 0, 100);
             B.HideShow(Btn("Start", exp.transform, 0, -60, m, "StartExplore", "menu_start"), new[] { menu }, none);
             Btn("Back", exp.transform, 0, -140, m, "BackToMenu", "btn_back");
             Text("Title", vrp.transform, "menu_digital", 0, 150);
@@ -272,9 +273,7 @@ namespace Scenes
             m.loadingPrompt = B.Obj("LoadingPrompt", u, 0, 0, -60, false);
             Text("Text", m.loadingPrompt.transform, "loading");
             var unl = m.unlockedDigitalModePrompt = B.Obj("UnlockedPrompt", u, 0, 0, -60, false);
-            B.Box(B.Obj("Blocker", unl.transform, 0, 0, 1), 4000, 4000);
             Text("Text", unl.transform, "unlock_done", 0, 60);
-            B.HideShow(Btn("Close", unl.transform, 0, -60, null, null, "btn_back"), new[] { unl }, none);
 
             // Standard HUD: back and menu, the system label and the interactables shown while the chart is open.
             var hud = m.HUD_Standard = B.Obj("HUD", u, active: false);

@@ -66,8 +66,6 @@ namespace Scenes
             var unl = m.unlockedDigitalModePrompt;
             unl.AddComponent<UIPanel>();
             unl.AddComponent<FadeOverTime>();
-            unl.transform.Find("Blocker").gameObject.SetActive(false);
-            unl.transform.Find("Close").gameObject.SetActive(false);
 
             // Main menu: a random backdrop each time it shows, the buy badge bounces, the Start buttons pulse
             // until either is used, the language buttons click.
@@ -105,17 +103,8 @@ namespace Scenes
             }
 
             // The loading prompt spawns its spinner; digital mode's background scrolls; a dimmer shows with the viewer.
-            if (!Player.Prefabs.TryGetValue("UI/Spinner", out var icon))
-            {
-                icon = B.Obj("SpinnerIcon");
-                icon.AddComponent<UISprite>();
-                icon.AddComponent<PlanetRotate>().rotateAmount = new Vector3(0, 0, -180);
-                Player.AddPrefab("UI/Spinner", icon);
-            }
-            B.Obj("Spinner", m.loadingPrompt.transform, 0, -80).AddComponent<SpawnOnStart>().prefab = icon;
-            var bg = m.vrBackground;
-            if (bg.GetComponent<Renderer>() == null) bg.AddComponent<Renderer>();
-            bg.AddComponent<MaterialScroller>().scrollAmount = new Vector2(0.02f, 0);
+            B.Obj("Spinner", m.loadingPrompt.transform, 0, -80).AddComponent<SpawnOnStart>().prefab = Player.Prefabs["UI/Spinner"];
+            m.vrBackground.AddComponent<MaterialScroller>().scrollAmount = new Vector2(0.02f, 0);
             var dim = B.Obj("Dimmer", UiRoot, 0, 0, -20, false);
             var ds = dim.AddComponent<UISprite>();
             ds.width = ds.height = 4000;

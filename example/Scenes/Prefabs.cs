@@ -27,6 +27,16 @@ namespace Scenes
             finger.AddComponent<LabelTutorialFinger>();
             B.Obj("Finger", finger.transform, 0, 0.2f, 0).AddComponent<Renderer>();
             Player.AddPrefab("TutorialFinger", finger);
+            var icon = B.Obj("SpinnerIcon");
+            icon.AddComponent<UISprite>();
+            icon.AddComponent<PlanetRotate>().rotateAmount = new Vector3(0, 0, -180);
+            Player.AddPrefab("UI/Spinner", icon);
+            foreach (var (name, _) in Examples.Items)
+            {
+                var item = B.Obj(name);
+                B.Obj("Mesh", item.transform, 0, 0.5f);
+                Player.AddPrefab("Examples/" + name, item);
+            }
         }
 
         // A body-system model: the whole body and the four zoom parts (only the whole shown).
