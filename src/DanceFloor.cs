@@ -49,15 +49,11 @@ public class DanceFloor : MonoBehaviour {
 
             cols[0] = availColors[Random.Range(0, availColors.Count)];
 
-            // Each pixel avoids its old color, the already-new pixel above it (index i-width) and
-            // the one to its left, so neighbors differ. With 3 or fewer colors the list can end up
-            // empty and Random.Range(0,0) then indexes out of range.
+            // Each pixel avoids the already-new pixel above it (index i-width) and the one to its
+            // left, so neighbors differ, and also its old color when another one is left.
             for (int i = 1; i < cols.Length; i++) {
                 availColors.Clear();
                 availColors.AddRange(floorColors);
-
-                //remove the current color
-                availColors.Remove(cols[i]);
 
                 //if not in the top row, remove the "top" color
                 if (i >= width)
@@ -66,6 +62,10 @@ public class DanceFloor : MonoBehaviour {
                 //if not on the left column, remove the "left" color
                 if (i % width != 0)
                     availColors.Remove(cols[i - 1]);
+
+                //remove the current color, unless it is the only one left
+                if (availColors.Count > 1)
+                    availColors.Remove(cols[i]);
 
                 cols[i] = availColors[Random.Range(0, availColors.Count)];
             }

@@ -49,7 +49,7 @@ public class PulsingButton : MonoBehaviour {
 		transform.localScale = startScale;	
 		if(pulseColor && mSprite)
 		{
-			mSprite.color = Color.white;
+			mSprite.color = startColor;
 		}
 	}
 }

@@ -18,8 +18,9 @@ public class RenderQueue : MonoBehaviour {
 	{
 		if (rend == null)
 		{
-			Awake();
-			return;
+			rend = GetComponent<Renderer>();
+			if (rend == null)
+				return;
 		}
 		
 		// In edit mode, .material would create material copies, so the shared material is used. At

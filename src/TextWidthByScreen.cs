@@ -23,6 +23,8 @@ public class TextWidthByScreen : MonoBehaviour
     {
         if (uiRoot == null)
             uiRoot = FindObjectOfType(typeof(UIRoot)) as UIRoot;
+        if (uiRoot == null)
+            return;
 
         // Converts screen pixels to NGUI virtual units, e.g. activeHeight 720 on a 1440-pixel
         // screen gives 0.5.

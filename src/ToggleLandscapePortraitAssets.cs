@@ -7,8 +7,7 @@ public class ToggleLandscapePortraitAssets : MonoBehaviour
     public GameObject landscapeAssets;
     void OnEnable()
     {
-        // With either reference missing, orientation is never set on enable, though Update still
-        // calls it every frame.
+        // With either reference missing, orientation is never set.
         if (CheckAssets())
             return;
 
@@ -16,7 +15,8 @@ public class ToggleLandscapePortraitAssets : MonoBehaviour
     }
     void Update()
     {
-        SetOrientation();
+        if (portraitAssets != null && landscapeAssets != null)
+            SetOrientation();
     }
 
     private bool CheckAssets()

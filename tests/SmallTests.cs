@@ -130,17 +130,33 @@ public class SmallTests
             if (i % w != 0) Assert.NotEqual(px[i - 1], px[i]);
             if (i >= w) Assert.NotEqual(px[i - w], px[i]);
         }
+        // Three colours: a pixel whose old, upper and left colours are all different may keep its old one.
+        floor.floorColors = new[] { Color.red, Color.green, Color.blue };
+        for (int n = 0; n < 4; n++)
+        {
+            h.Run("frames 28");
+            px = tex.GetPixels();
+            for (int i = 1; i < px.Length; i++)
+            {
+                if (i % w != 0) Assert.NotEqual(px[i - 1], px[i]);
+                if (i >= w) Assert.NotEqual(px[i - w], px[i]);
+            }
+        }
+        Assert.Equal(0, Player.ErrorCount);
         floor.floorColors = new[] { Color.red };
         h.Run("frames 28");
         Assert.False(floor.enabled);
         Assert.Equal(0, Player.ErrorCount);
     }
 
+    // Without what they act on: EnableOtherOnEnable turns itself off, RenderQueue waits for a renderer.
     [Fact]
-    public void EnableOtherWithoutATargetTurnsItselfOff()
+    public void ComponentsWithoutTheirTargets()
     {
-        TestHost.AtMenu();
+        var h = TestHost.AtMenu();
         Assert.False(new GameObject("NoTarget").AddComponent<EnableOtherOnEnable>().enabled);
+        new GameObject("NoRenderer").AddComponent<RenderQueue>().refresh = true;
+        h.Run("frames 1");
         Assert.Equal(0, Player.ErrorCount);
     }
 }
