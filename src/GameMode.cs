@@ -130,9 +130,8 @@ public class GameMode : MonoBehaviour {
             }
         }
 
-        if (Input.GetKeyDown(KeyCode.RightArrow)) {
-            // The right arrow skips the oldest remaining system. It throws if the list is already
-            // empty.
+        if (Input.GetKeyDown(KeyCode.RightArrow) && systemsRemaining.Count > 0) {
+            // The right arrow skips the oldest remaining system.
             systemsRemaining.RemoveAt(0);
             NewQuestion();
         }

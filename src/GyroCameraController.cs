@@ -34,6 +34,8 @@ public class GyroCameraController : MonoBehaviour {
     }
 
     void OnDisable(){
+        xVal = yVal = 0f;
+        usingJoystick = false;
         FingerGestures.OnFingerDown -= CheckFingerDown;
         FingerGestures.OnFingerMove -= CheckFingerMove;
         FingerGestures.OnFingerUp -= CheckFingerUp;
@@ -52,6 +54,7 @@ public class GyroCameraController : MonoBehaviour {
                 FingerGestures.OnFingerDown -= CheckFingerDown;
                 FingerGestures.OnFingerUp += CheckFingerUp;
                 FingerGestures.OnFingerMove += CheckFingerMove;
+                activeFingerIndex = fingerIndex;
 
                 if(controller.enabled)
                     cInner.transform.LookAt(cInner.transform.position + cInner.transform.forward, Vector3.up);
@@ -72,6 +75,9 @@ public class GyroCameraController : MonoBehaviour {
     public static bool usingJoystick = false;
 
     void CheckFingerMove(int fingerIndex, Vector2 fingerPos){
+        if(fingerIndex != activeFingerIndex)
+            return;
+
         var dPad = Screen.width > Screen.height ? dPadCollider[0] : dPadCollider[1];
 
         //local space inside of the dPadPanel to the object
@@ -99,6 +105,9 @@ public class GyroCameraController : MonoBehaviour {
     }
 
     void CheckFingerUp(int fingerIndex, Vector2 fingerPos, float timeHeldDown){
+        if(fingerIndex != activeFingerIndex)
+            return;
+
         ResetDPadDongle();
     }
 
@@ -142,8 +151,8 @@ public class GyroCameraController : MonoBehaviour {
             cInner.SetActive(true);
 
         if(!controller.enabled){
-            cInner.transform.Rotate(cInner.transform.GetChild(0).right, yVal * 90 * Time.deltaTime * cameraSpeed.y);
-            cInner.transform.Rotate(Vector3.up, xVal * 90 * Time.deltaTime * cameraSpeed.x);
+            cInner.transform.Rotate(cInner.transform.GetChild(0).right, yVal * 90 * Time.deltaTime * cameraSpeed.y, Space.World);
+            cInner.transform.Rotate(Vector3.up, xVal * 90 * Time.deltaTime * cameraSpeed.x, Space.World);
         }
     }
 

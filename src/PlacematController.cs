@@ -172,7 +172,7 @@ public class PlacematController : MonoBehaviour
 		if (isCadaver)
 		{
 			// forced is needed because the node is unchanged. SpawnSystem clears isCadaver and
-			// destroys the model before the pivot goes.
+			// destroys the model and its pivot.
 			SpawnSystem(currentNode, true);
 			Destroy(hackyCenterScaling.gameObject);
 		}
@@ -512,9 +512,10 @@ public class PlacematController : MonoBehaviour
 		}
 		currentNode = node;
 
+		if (isCadaver)
+			Destroy(hackyCenterScaling.gameObject);
 		isCadaver = false;
 
-		isIntroPlaying = true;
 		interactiveUI.SetActive(true);
 
 		int index = -1;
@@ -552,6 +553,7 @@ public class PlacematController : MonoBehaviour
 		{
 			startTrigger.SetActive(false);
 		}
+		isIntroPlaying = true;
 
 		// Once destroyed, the model compares equal to null, so drag and pinch do nothing until
 		// Spawning assigns the new one.

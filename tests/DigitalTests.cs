@@ -113,7 +113,7 @@ public class DigitalTests
     }
 
     [Fact]
-    public void DPadIgnoresValuesBelowTwoTenthsOfItsRange()
+    public void DPadIgnoresSmallValuesAndTurnsWithoutRolling()
     {
         var h = Digital(false);
         Assert.False(G.controller.enabled);
@@ -123,6 +123,17 @@ public class DigitalTests
         h.Run("drag 140 180 170 180 10");
         Assert.True(CInner.localRotation.eulerAngles.y > 1);
         Assert.InRange(CInner.forward.y, -1e-4f, 1e-4f);
+
+        // Turned well away, the stick pitches about the camera's own right and turns about the world's up: no roll.
+        Finger(140, 180, true);
+        for (int i = 0; i < 40; i++) Finger(400, 180, false);
+        Lift();
+        Finger(140, 180, true);
+        for (int i = 0; i < 30; i++) Finger(140, 400, false);
+        for (int i = 0; i < 30; i++) Finger(400, 180, false);
+        Lift();
+        Assert.True(Mathf.Abs(CInner.forward.y) > 0.5f);
+        Assert.InRange(CInner.right.y, -1e-4f, 1e-4f);
         Assert.Equal(0, Player.ErrorCount);
     }
 }
