@@ -166,6 +166,8 @@ public class Node : MonoBehaviour
 			}
 			yield return null;
 		}
-		File.WriteAllBytes (newPath, www.bytes);
+		if (www.isDone && string.IsNullOrEmpty (www.error))
+			File.WriteAllBytes (newPath, www.bytes);
+		www.Dispose ();
     }
 }

@@ -39,10 +39,12 @@ public class RestoreDatasets : MonoBehaviour {
 			WWW www = new WWW(source+s+".xml");
 			while(!www.isDone) { yield return null;}
 			File.WriteAllBytes(dest+s+".xml", www.bytes);
+			www.Dispose();
 			
 			www = new WWW(source+s+".dat");
 			while(!www.isDone) { yield return null;}
 			File.WriteAllBytes(dest+s+".dat", www.bytes);
+			www.Dispose();
 		}
 		
 		isDone= true;

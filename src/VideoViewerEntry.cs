@@ -90,8 +90,7 @@ public class VideoViewerEntry : MonoBehaviour {
 		float startTime = Time.realtimeSinceStartup;
 		while (false == www.isDone) {
 
-			// After 2 seconds of real time the wait gives up. The bytes are still written then,
-			// from whatever the request holds.
+			// After 2 seconds of real time the wait gives up, and nothing is written.
 			if ((Time.realtimeSinceStartup - startTime) > 2.0f) {
 				Debug.Log("fail");
 				break;
@@ -100,6 +99,8 @@ public class VideoViewerEntry : MonoBehaviour {
 			yield return null;
 		}
 
-		System.IO.File.WriteAllBytes(newPath, www.bytes);
+		if (www.isDone && string.IsNullOrEmpty(www.error))
+			System.IO.File.WriteAllBytes(newPath, www.bytes);
+		www.Dispose();
 	}
 }

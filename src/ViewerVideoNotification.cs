@@ -60,12 +60,17 @@ public class ViewerVideoNotification : MonoBehaviour
 
     IEnumerator CopyPlayVideo()
     {
+        // Kept here, as LateUpdate resets videoToPlay every frame.
+        string video = videoToPlay;
 		// A streaming assets path containing a URL scheme cannot be read directly as a file, so
 		// the video is copied to persistent storage first.
 		if (Application.streamingAssetsPath.Contains(":/"))
 		{
 			MainController.i.loadingPrompt.SetActive(true);
-			yield return StartCoroutine(CopyVideo());
+			Coroutine copy = StartCoroutine(CopyVideo());
+			// CopyVideo switches videoToPlay to the persistent path before its first yield.
+			video = videoToPlay;
+			yield return copy;
 			MainController.i.loadingPrompt.SetActive(false);
 		}
 			
@@ -74,7 +79,7 @@ public class ViewerVideoNotification : MonoBehaviour
         // starts; auto-rotation is restored after.
         Screen.orientation = ScreenOrientation.LandscapeLeft;
         yield return null;
-        Handheld.PlayFullScreenMovie(videoToPlay);
+        Handheld.PlayFullScreenMovie(video);
         yield return null;
         Screen.orientation = ScreenOrientation.AutoRotation;
         Debug.Log("AFTER HANDHELD.PLAY");
@@ -108,8 +113,7 @@ public class ViewerVideoNotification : MonoBehaviour
         float startTime = Time.realtimeSinceStartup;
         while (!www.isDone)
         {
-            // Gives up after 2 seconds of real time; the bytes written below may then be
-            // incomplete.
+            // Gives up after 2 seconds of real time; then nothing is written.
             if (Time.realtimeSinceStartup - startTime > 2)
             {
                 Debug.Log("fail");
@@ -118,6 +122,8 @@ public class ViewerVideoNotification : MonoBehaviour
             yield return null;
         }
 
-        System.IO.File.WriteAllBytes(newPath, www.bytes);
+        if (www.isDone && string.IsNullOrEmpty(www.error))
+            System.IO.File.WriteAllBytes(newPath, www.bytes);
+        www.Dispose();
     }
 }

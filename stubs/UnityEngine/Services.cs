@@ -12,7 +12,7 @@ using System.Text.RegularExpressions;
 namespace UnityEngine
 {
     // Reads at once, from the disk (plain paths, file://) or from the folder UNITY_WWW_ROOT that serves http(s)://host/path.
-    public class WWW : IYieldInstruction
+    public class WWW : IYieldInstruction, IDisposable
     {
         readonly string address;
         readonly byte[] data = Array.Empty<byte>();
@@ -70,6 +70,7 @@ namespace UnityEngine
         public string url => address;
         public Texture2D texture => tex ??= Texture2D.FromBytes(Path.GetFileNameWithoutExtension(address ?? ""), data);
         public Dictionary<string, string> responseHeaders => headers;
+        public void Dispose() { }   // the whole answer was read at construction; nothing stays open
         public static string EscapeURL(string s) => Regex.Replace(WebUtility.UrlEncode(s) ?? "", "%[0-9A-F]{2}", m => m.Value.ToLowerInvariant());
     }
 
