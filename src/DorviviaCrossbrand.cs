@@ -109,6 +109,9 @@ public class DorviviaCrossbrand : MonoBehaviour {
 			content.SetActive(true);
 			GetComponent<Collider>().enabled = true;
 		}
+		else{
+			HideAdvert();
+		}
 	}
 
 	public void HideAdvert(){

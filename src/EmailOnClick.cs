@@ -15,7 +15,8 @@ public class EmailOnClick : MonoBehaviour {
 			LanguageAssets.GetText("btn_no")
 		};
 
-		//subscribe for the click event
+		//subscribe for the click event, once even if an earlier alert went unanswered
+		EtceteraAndroidManager.alertButtonClickedEvent -= HandleAlert;
 		EtceteraAndroidManager.alertButtonClickedEvent += HandleAlert;
 		EtceteraAndroid.showAlert(body, title, buttons[0], buttons[1]);
 	}

@@ -105,7 +105,7 @@ public class LanguageAssets : MonoBehaviour
             {
                 if (dict.ContainsKey(key))
                 {
-                    for (int i = 0; i < words.Length; i++)
+                    for (int i = 0; i < words.Length && i < dict[key].Length; i++)
                     {
                         if (dict[key][i] != words[i])
                             Debug.LogWarning("Different values exist for key: '" + key + "' in " + supportedLanguages[i]);
@@ -165,6 +165,8 @@ public class LanguageAssets : MonoBehaviour
             LanguageAssets.SetLanguage(LanguageAssets.currentLanguage);
 
         int index = supportedLanguages.IndexOf(currentLanguage);
+        if (index == -1)
+            index = supportedLanguages.IndexOf(defaultLangauge);
         
         if (subDictionary != null && subDictionary.ContainsKey(key))
             return subDictionary[key][index];

@@ -22,6 +22,11 @@ public class LanguageButton : MonoBehaviour
         UpdateButton();
     }
 
+    void OnDisable()
+    {
+        buttons.Remove(this);
+    }
+
     static void UpdateButtons()
     {
         foreach (var b in buttons)

@@ -9,7 +9,7 @@ public class LanguageLabel : MonoBehaviour
 
     public string key;
 
-    string originalText;
+    protected string originalText;
     public bool useOriginalForEnglish = false;
 
     void Awake()

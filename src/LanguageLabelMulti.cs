@@ -10,6 +10,8 @@ public class LanguageLabelMulti : LanguageLabel
 
     public override void UpdateLabel()
     {
+        // The base leaves the text alone when the key has none, so the extra keys start again from the original.
+        mLabel.text = originalText;
         base.UpdateLabel();
 
         if (moreKeys.Length == 0)

@@ -15,8 +15,8 @@ public class OptionsScreen : MonoBehaviour {
 	static GameObject backgroundMusicStatic;
 
 	void Start () {
-		ToggleBackgroundMusic(true);
-		ToggleVRHelperMessage(true);
+		ToggleBackgroundMusic(PlayerPrefs.GetInt("ToggleBackgroundMusic", 1) == 1);
+		ToggleVRHelperMessage(PlayerPrefs.GetInt("ToggleVRHelperMessage", 1) == 1);
 		SetVRCubeColors(PlayerPrefs.GetString("VRCubeColors", "Midnight"));
     }
     

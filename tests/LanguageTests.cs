@@ -59,7 +59,7 @@ public class LanguageTests
     }
 
     // A localization_text.csv fetched at start-up replaces the built-in table; a key it lacks leaves
-    // the label's text as it was and warns.
+    // the label's text as it was and warns; a stored language it lacks reads English.
     [Fact]
     public void DownloadedTextsReplaceTheBuiltInTable()
     {
@@ -76,6 +76,13 @@ public class LanguageTests
         h.Run("click " + P + "Spanish", "frames 3");
         Assert.Equal("Jugar", Text(M + "Game/Label"));
         Assert.Equal("Human Anatomy Chart", Text(M + "Title"));
+        Assert.Equal(0, Player.ErrorCount);
+
+        // Texts fetched later lack Spanish: the stored Spanish choice reads the English column.
+        File.WriteAllText(Path.Combine(dir, "anatomy_texts.csv"), "key|English\nmenu_game|Play\n");
+        TestHost.Start(null, web, keepData: true).Run("frames 180");
+        TestHost.AtMenu(keepData: true);
+        Assert.Equal("Play", Text(M + "Game/Label"));
         Assert.Equal(0, Player.ErrorCount);
     }
 }

@@ -42,6 +42,13 @@ public class OptionsTests
         Assert.Equal(0, PlayerPrefs.GetInt("isMusicMute"));
         Assert.Equal(0.6f, src.volume);
         Assert.Equal(0, Player.ErrorCount);
+
+        // Music and the VR prompt stay off after a restart.
+        h.Run("click UI Root/MainMenu/MainPanel/Options", "click " + Opt + "Music");
+        TestHost.AtMenu(keepData: true);
+        Assert.False(Host.Find("_BackgroundMusic").gameObject.activeSelf);
+        Assert.False(Host.Need<UIToggle>(Opt + "VRPrompt").isChecked);
+        Assert.True(MainController.i.dontPromptVRMode);
     }
 
     // Job 16: the support alert, Yes opens a mailto with the device details, No nothing; the link opens a web view.
@@ -84,15 +91,14 @@ public class OptionsTests
         Assert.Equal(0, Player.ErrorCount);
     }
 
-    // Images whose LAST-MODIFIED time was seen are skipped on a later start; new times show again (iOS link).
+    // Images whose LAST-MODIFIED time was seen are skipped on a later start, and the advert goes; new times show again (iOS link).
     [Fact]
     public void AdvertAlreadySeenIsSkippedByItsTime()
     {
         var www = AdRoot();
         TestHost.AtMenu(wwwRoot: www);
         var h = TestHost.AtMenu(wwwRoot: www, keepData: true);
-        Assert.False(Host.Find(Ad + "/Content").gameObject.activeSelf);
-        Assert.False(Host.Find(Ad).GetComponent<Collider>().enabled);
+        Assert.Null(Host.Find(Ad));
 
         foreach (var f in Directory.GetFiles(Path.Combine(www, "ads.example")))
             File.SetLastWriteTimeUtc(f, DateTime.UtcNow.AddDays(1));
@@ -101,15 +107,14 @@ public class OptionsTests
         Assert.Contains("[OpenURL] https://ads.example/ios\n", h.Run("click " + Ad));
     }
 
-    // A failed image request shows no advert; without the web it removes itself at once.
+    // A failed image request shows no advert and removes it; without the web it removes itself at once.
     [Fact]
     public void AdvertHiddenOnFailedImageOrNoNetwork()
     {
         var www = AdRoot();
         File.Delete(Path.Combine(www, "ads.example/port.png"));
         TestHost.AtMenu(wwwRoot: www);
-        Assert.False(Host.Find(Ad + "/Content").gameObject.activeSelf);
-        Assert.False(Host.Find(Ad).GetComponent<Collider>().enabled);
+        Assert.Null(Host.Find(Ad));
 
         var h = TestHost.Start();
         for (int i = 0; i < 180 && Player.CurrentScene != "ExploreMode"; i++) h.Run("frames 1");
