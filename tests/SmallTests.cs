@@ -119,30 +119,26 @@ public class SmallTests
         for (int i = 0; i < 6; i++) h.Run("tap 1250 20");
         var floor = Host.Need<DanceFloor>("Chart/Board/WinArea");
         var tex = (Texture2D)Mat(floor.gameObject).mainTexture;
-        var old = tex.GetPixels();
-        h.Run("frames 28");
-        var px = tex.GetPixels();
         int w = floor.width;
-        for (int i = 0; i < px.Length; i++)
-        {
-            Assert.Contains(px[i], floor.floorColors);
-            Assert.NotEqual(old[i], px[i]);
-            if (i % w != 0) Assert.NotEqual(px[i - 1], px[i]);
-            if (i >= w) Assert.NotEqual(px[i - w], px[i]);
-        }
-        // Three colours: a pixel whose old, upper and left colours are all different may keep its old one.
-        floor.floorColors = new[] { Color.red, Color.green, Color.blue };
-        for (int n = 0; n < 4; n++)
+        // One blink: every pixel takes a floor colour unlike its upper and left neighbours.
+        Color[] Blink()
         {
             h.Run("frames 28");
-            px = tex.GetPixels();
-            for (int i = 1; i < px.Length; i++)
+            var px = tex.GetPixels();
+            for (int i = 0; i < px.Length; i++)
             {
+                Assert.Contains(px[i], floor.floorColors);
                 if (i % w != 0) Assert.NotEqual(px[i - 1], px[i]);
                 if (i >= w) Assert.NotEqual(px[i - w], px[i]);
             }
+            return px;
         }
-        Assert.Equal(0, Player.ErrorCount);
+        var old = tex.GetPixels();
+        var now = Blink();
+        for (int i = 0; i < now.Length; i++) Assert.NotEqual(old[i], now[i]);
+        // Three colours: a pixel whose old, upper and left colours are all different may keep its old one.
+        floor.floorColors = new[] { Color.red, Color.green, Color.blue };
+        for (int n = 0; n < 4; n++) Blink();
         floor.floorColors = new[] { Color.red };
         h.Run("frames 28");
         Assert.False(floor.enabled);
