@@ -41,7 +41,7 @@ public class DorviviaCrossbrand : MonoBehaviour {
 			yield break;
 		}
 			
-		var crossBrandDict = JsonJson.jsonDecode(textRequest.text) as Hashtable;
+		var crossBrandDict = MiniJSON.jsonDecode(textRequest.text) as Hashtable;
 
         var links = crossBrandDict["default"] as Hashtable;
 

@@ -1,8 +1,8 @@
-// Stand-in for JsonJson (JSON decoder), handing on to System.Text.Json: Hashtable, ArrayList, string, double, bool or null; invalid JSON gives null.
+// Stand-in for MiniJSON (JSON decoder), handing on to System.Text.Json: Hashtable, ArrayList, string, double, bool or null; invalid JSON gives null.
 using System.Collections;
 using System.Text.Json;
 
-public class JsonJson
+public class MiniJSON
 {
     public static object jsonDecode(string json)
     {
