@@ -180,28 +180,28 @@ public class Anatomy_SystemMetaData : MonoBehaviour {
 		// Index into pivotPositions: Whole 0, Head 1, Torso 2, Arm 3, Leg 4, so pivotPositions
 		// needs at least five entries. An unknown type hides every piece and falls back to pivot
 		// 0.
-		int spotter = 0;
+		int pivotIndex = 0;
 		if (_type == "Whole")
 		{
-			spotter = 0;
+			pivotIndex = 0;
 		}
 		else if (_type == "Head")
 		{
-			spotter = 1;
+			pivotIndex = 1;
 		}
 		else if (_type == "Torso")
 		{
-			spotter = 2;
+			pivotIndex = 2;
 		}
 		else if (_type == "Arm")
 		{
-			spotter = 3;
+			pivotIndex = 3;
 		}
 		else if (_type == "Leg")
 		{
-			spotter = 4;
+			pivotIndex = 4;
 		}
-		positionerObject.position = pivotPositions [spotter].position;
-		positionerObject.localScale = pivotPositions [spotter].localScale;
+		positionerObject.position = pivotPositions [pivotIndex].position;
+		positionerObject.localScale = pivotPositions [pivotIndex].localScale;
 	}
 }

@@ -8,7 +8,7 @@ public class CycleActive : MonoBehaviour {
 	public float changeTime;
 	public GameObject[] changeContents;
 	int contentIndex;
-	float lastTime;
+	float timeLeft;
 
 	void OnEnable()
 	{
@@ -20,15 +20,15 @@ public class CycleActive : MonoBehaviour {
 		changeContents [0].SetActive (true);
 		// Counts down from changeTime, so the first item stays for a full interval after each
 		// enable.
-		lastTime = changeTime;
+		timeLeft = changeTime;
 	}
 
 	// Update is called once per frame
 	void Update () {
-		lastTime -= Time.deltaTime;
-		if (lastTime < 0)
+		timeLeft -= Time.deltaTime;
+		if (timeLeft < 0)
 		{
-			lastTime = changeTime;
+			timeLeft = changeTime;
 
 			contentIndex++;
 			if (contentIndex >= changeContents.Length)

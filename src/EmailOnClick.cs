@@ -22,9 +22,7 @@ public class EmailOnClick : MonoBehaviour {
 	}
 
 	void OpenEmail(){
-		string deviceStats = string.Empty;
-
-		deviceStats = string.Concat(
+		string deviceStats = string.Concat(
 			"\n\n\n\n\n",
 			SystemInfo.deviceName,
 			"\nType: ",SystemInfo.deviceType,

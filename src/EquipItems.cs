@@ -20,7 +20,7 @@ public class EquipItems : MonoBehaviour
 		{
 			var eq = GetComponent<InvEquipment>();
 			if (eq == null) eq = gameObject.AddComponent<InvEquipment>();
-			var maxQuality = 12;
+			var maxQuality = (int)InvGameItem.Quality._LastDoNotUse;
 
 			for (int i = 0, imax = itemIDs.Length; i < imax; ++i)
 			{

@@ -15,7 +15,7 @@ public class EquipRandomItem : MonoBehaviour
 		if (equipment == null) return;
 		var items = InvDatabase.list[0].items;
 		if (items.Count == 0) return;
-		var maxQuality = 12;
+		var maxQuality = (int)InvGameItem.Quality._LastDoNotUse;
 
 		// Randomly pick an item
 		var index = Random.Range(0, items.Count);

@@ -11,21 +11,21 @@ public static class Extensions
 		return c;
 	}
 
-	public static Color WithRed(this Color c, float a)
+	public static Color WithRed(this Color c, float r)
 	{
-		c.r = a;
+		c.r = r;
 		return c;
 	}
 
-	public static Color WithGreen(this Color c, float a)
+	public static Color WithGreen(this Color c, float g)
 	{
-		c.g = a;
+		c.g = g;
 		return c;
 	}
 
-	public static Color WithBlue(this Color c, float a)
+	public static Color WithBlue(this Color c, float b)
 	{
-		c.b = a;
+		c.b = b;
 		return c;
 	}
 
@@ -64,12 +64,12 @@ public static class Extensions
 	/// <summary>
 	/// Sets the layer on this object and all descendants, depth first.
 	/// </summary>
-	public static void SetLayerRecursively(this GameObject go, int _int)
+	public static void SetLayerRecursively(this GameObject go, int layer)
 	{
-		go.layer = _int;
+		go.layer = layer;
 		foreach (Transform j in go.transform)
 		{
-			j.gameObject.SetLayerRecursively(_int);
+			j.gameObject.SetLayerRecursively(layer);
 		}
 	}
 

@@ -87,7 +87,7 @@ public class GameMode : MonoBehaviour {
 
         // "ToggleBackgroundMusic" is 1 or 0, so the volume is either 0.1 or muted. This key is
         // separate from "isMusicMute".
-        bgMusicSource.volume = (0.1f) * PlayerPrefs.GetInt("ToggleBackgroundMusic", 1);
+        bgMusicSource.volume = 0.1f * PlayerPrefs.GetInt("ToggleBackgroundMusic", 1);
 
         loadingScreen.SetActive(false);
 
@@ -189,7 +189,7 @@ public class GameMode : MonoBehaviour {
         // may be playing the winner clip.
         bgMusicSource.clip = BGM_standard;
 
-        bgMusicSource.volume = (0.1f) * PlayerPrefs.GetInt("ToggleBackgroundMusic", 1);
+        bgMusicSource.volume = 0.1f * PlayerPrefs.GetInt("ToggleBackgroundMusic", 1);
 
         bgMusicSource.Play();
     }
@@ -201,7 +201,7 @@ public class GameMode : MonoBehaviour {
 
             bgMusicSource.clip = BGM_standard;
 
-            bgMusicSource.volume = (0.1f) * PlayerPrefs.GetInt("ToggleBackgroundMusic", 1);
+            bgMusicSource.volume = 0.1f * PlayerPrefs.GetInt("ToggleBackgroundMusic", 1);
 
             bgMusicSource.Play();
         }
@@ -262,10 +262,10 @@ public class GameMode : MonoBehaviour {
         // units to the thumb over 0.5 s, so after 9 correct answers the bar is at 1.0.
         if (systemsRemaining.Count == 9) {
             gameProgressBarH.value = 0.1f;
-            gameProgressThumbH.transform.localPosition = Vector3.zero;
+            gameProgressThumbH.localPosition = Vector3.zero;
 
             gameProgressBarV.value = gameProgressBarH.value;
-            gameProgressThumbV.transform.localPosition = gameProgressThumbH.transform.localPosition;
+            gameProgressThumbV.localPosition = gameProgressThumbH.localPosition;
 
             yield break;
         }
@@ -282,10 +282,10 @@ public class GameMode : MonoBehaviour {
             time += Time.deltaTime;
 
             gameProgressBarH.value += dt * 0.1f;
-            gameProgressThumbH.transform.localPosition += Vector3.right * 80 * dt;
+            gameProgressThumbH.localPosition += Vector3.right * 80 * dt;
 
             gameProgressBarV.value = gameProgressBarH.value;
-            gameProgressThumbV.transform.localPosition = gameProgressThumbH.transform.localPosition;
+            gameProgressThumbV.localPosition = gameProgressThumbH.localPosition;
 
             yield return null;
         }
@@ -306,7 +306,7 @@ public class GameMode : MonoBehaviour {
                 go.SetActive(true);
 
             bgMusicSource.clip = BGM_winner;
-            bgMusicSource.volume = (0.2f) * PlayerPrefs.GetInt("ToggleBackgroundMusic", 1);
+            bgMusicSource.volume = 0.2f * PlayerPrefs.GetInt("ToggleBackgroundMusic", 1);
             bgMusicSource.Play();
 
             SFX_cheering.Play();

@@ -5,12 +5,12 @@ public class GamePauseScreen : MonoBehaviour {
     public GameObject pauseScreenToggle;
 
     void LateUpdate () {
-        bool isPaused = false;
+        bool anyTracking = false;
 
-        // isPaused ends up true if any tracker is tracking, and then the pause screen is hidden.
+        // The pause screen is hidden while any tracker is tracking.
         foreach (var tracker in trackers)
-            isPaused = (isPaused || tracker.isTracking);
+            anyTracking = (anyTracking || tracker.isTracking);
 
-        pauseScreenToggle.SetActive(!isPaused);
+        pauseScreenToggle.SetActive(!anyTracking);
     }
 }

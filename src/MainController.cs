@@ -6,9 +6,9 @@ public class MainController : MonoBehaviour
 {
     public static MainController i;
 
-    public MainController.AppMode cMode;
+    public AppMode cMode;
     bool lastModeWasAR = false;
-    public MainController.BodyZoom cBodyZoom;
+    public BodyZoom cBodyZoom;
 
     [Header("UI HUDs")]
     public GameObject pauseScreen;
@@ -633,7 +633,7 @@ public class MainController : MonoBehaviour
             {
                 if(!GyroCameraController.usingJoystick)
                 {
-                    CaveModeCameraPivot.transform.Rotate(Vector3.up * 0.1f * -_delta.x);
+                    CaveModeCameraPivot.Rotate(Vector3.up * 0.1f * -_delta.x);
                 }
             }
         }
@@ -1091,18 +1091,18 @@ public class MainController : MonoBehaviour
     }
 
     // Zoom Camera: 0 == far, 1 == near
-    public void SetVRZoom(float _num)
+    public void SetVRZoom(float _zoom)
     {
-        vrZoom = _num;
-        VRCamera.transform.localPosition = Vector3.Lerp(VRCameraZoomFar.localPosition, VRCameraZoomClose.localPosition, _num);
+        vrZoom = _zoom;
+        VRCamera.transform.localPosition = Vector3.Lerp(VRCameraZoomFar.localPosition, VRCameraZoomClose.localPosition, _zoom);
 
         foreach (var vrSlider in VRZoomSlider)
         {
             // The slider is written only when its value differs, so a slider callback that calls
             // back into this method stops after one round.
-            if (vrSlider.sliderValue != _num)
+            if (vrSlider.sliderValue != _zoom)
             {
-                vrSlider.sliderValue = _num;
+                vrSlider.sliderValue = _zoom;
             }
         }
 
@@ -1121,17 +1121,17 @@ public class MainController : MonoBehaviour
     /// This is kept across mode changes so that StartDigital restores the last pan position.
     /// </summary>
     float vrPanVal = 0.5f;
-    public void SetVRPan(float _num)
+    public void SetVRPan(float _pan)
     {
-        vrPanVal = _num;
+        vrPanVal = _pan;
         // 0 puts the pivot at y -3.2 and 1 at y 2.5. The default 0.5 gives y -0.35.
-        CaveModeCameraPivot.transform.localPosition = Vector3.Lerp(new Vector3(0, -3.2f, 0), new Vector3(0, 2.5f, 0), _num);
+        CaveModeCameraPivot.localPosition = Vector3.Lerp(new Vector3(0, -3.2f, 0), new Vector3(0, 2.5f, 0), _pan);
 
         foreach (var vrSlider in VRPanSlider)
         {
-            if (vrSlider.sliderValue != _num)
+            if (vrSlider.sliderValue != _pan)
             {
-                vrSlider.sliderValue = _num;
+                vrSlider.sliderValue = _pan;
             }
         }
 
@@ -1162,7 +1162,7 @@ public class MainController : MonoBehaviour
     void SetViewerData(Node _node)
     {
         activeNodeData = _node;
-        cMode = MainController.AppMode.Viewer;
+        cMode = AppMode.Viewer;
         theViewer.gameObject.SetActive(true);
         viewerPivot.localScale = Vector3.one;
         viewerPivot.localRotation = Quaternion.identity;
@@ -1174,7 +1174,7 @@ public class MainController : MonoBehaviour
 
         // The system is re-parented to the viewer's scale adjuster and moved to the ViewerObject
         // layer, presumably so the viewer camera can render it. CloseViewer undoes both steps.
-        systemDataTransform.transform.parent = viewerPivot.transform.Find("PanObject/ScaleAdjuster");
+        systemDataTransform.transform.parent = viewerPivot.Find("PanObject/ScaleAdjuster");
         systemDataTransform.transform.localScale = Vector3.one;
         systemDataTransform.transform.localRotation = Quaternion.identity;
         systemDataTransform.transform.localPosition = Vector3.zero;

@@ -134,14 +134,7 @@ public class Node : MonoBehaviour
     	// clicks use it directly.
     	mNodeData.videoPath = newPath;
 
-		bool doBreak = false;
-
 		if (File.Exists (newPath))
-		{
-			doBreak = true;
-		}
-
-		if (doBreak)
 		{
 			Debug.Log ("already exists, dont' have to recopy");
 			yield break;
@@ -152,8 +145,8 @@ public class Node : MonoBehaviour
 			Directory.CreateDirectory (Application.persistentDataPath+"/Videos/");
 		}
 
-		string pathTry1 = Path.Combine (Application.streamingAssetsPath, oldPath);
-		WWW www = new WWW (pathTry1);
+		string sourcePath = Path.Combine (Application.streamingAssetsPath, oldPath);
+		WWW www = new WWW (sourcePath);
 
 		float startTime = Time.realtimeSinceStartup;
 		while (!www.isDone)

@@ -114,11 +114,7 @@ public class NodeDescriptors : MonoBehaviour {
 		
 		foreach(NodeDefinitionHelper node in nodes)
 		{
-			string path = string.Empty;
-			if(path == string.Empty)
-			{
-				path = CountPath(node.transform);
-			}
+			string path = HierarchyPath(node.transform);
 			if(node.key != string.Empty)
 			{
 				node.key = node.key.Trim();
@@ -137,12 +133,12 @@ public class NodeDescriptors : MonoBehaviour {
 		}
     }
     
-static string CountPath(Transform obj)
+static string HierarchyPath(Transform obj)
     {
     	if(obj == null)
     		return string.Empty;
     	
-    	return CountPath(obj.parent) +"/"+ obj.name;
+    	return HierarchyPath(obj.parent) +"/"+ obj.name;
     }
 
     void OnEnable()

@@ -12,7 +12,7 @@ public class PauseScanline : MonoBehaviour {
 	private float lastY;
 
 	void Update () {
-		linePositioner.transform.position = Vector3.Lerp(ping_Line.position, pong_Line.position, Mathf.PingPong(Time.time,lineSpeed)/lineSpeed);
+		linePositioner.position = Vector3.Lerp(ping_Line.position, pong_Line.position, Mathf.PingPong(Time.time,lineSpeed)/lineSpeed);
 		if(linePositioner.localPosition.y < lastY)
 		{
 			linePositioner.rotation = Quaternion.identity;

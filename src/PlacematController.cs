@@ -174,7 +174,7 @@ public class PlacematController : MonoBehaviour
 			// forced is needed because the node is unchanged. SpawnSystem clears isCadaver and
 			// destroys the model and its pivot.
 			SpawnSystem(currentNode, true);
-			Destroy(hackyCenterScaling.gameObject);
+			Destroy(hackyCenterScaling);
 		}
 		else
 		{
@@ -251,12 +251,12 @@ public class PlacematController : MonoBehaviour
 			return;
 		}
 
-		Camera nguiCamera = Camera.main;
+		Camera sceneCamera = Camera.main;
 		
 		RaycastHit hitInfo;
 		
 		if (Physics.Raycast(
-			nguiCamera.ScreenPointToRay(Input.mousePosition), 
+			sceneCamera.ScreenPointToRay(Input.mousePosition), 
 			out hitInfo
 			))
         {
@@ -513,14 +513,13 @@ public class PlacematController : MonoBehaviour
 		currentNode = node;
 
 		if (isCadaver)
-			Destroy(hackyCenterScaling.gameObject);
+			Destroy(hackyCenterScaling);
 		isCadaver = false;
 
 		interactiveUI.SetActive(true);
 
-		int index = -1;
 		// A node not in the list gives -1: no toggle is shown and no system choice is set.
-		index = nodeDataObjects.IndexOf(node);
+		int index = nodeDataObjects.IndexOf(node);
 		for (int i = 0; i < systemToggleIcons.Count; i++)
 		{
 			systemToggleIcons[i].SetActive(i == index);

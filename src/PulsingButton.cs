@@ -3,7 +3,7 @@ using UnityEngine;
 public class PulsingButton : MonoBehaviour {
 	Vector3 startScale = Vector3.one;
 	
-	UIWidget mSprite;
+	UIWidget mWidget;
 	public bool pulseColor;
 	Color startColor;
 	public Color pulsingColor = Color.yellow;
@@ -13,25 +13,25 @@ public class PulsingButton : MonoBehaviour {
 	void OnEnable () {
 		startScale = transform.localScale;
 		
-		mSprite = GetComponentInChildren<UISprite>();
+		mWidget = GetComponentInChildren<UISprite>();
 		
-		if(mSprite == null)
+		if(mWidget == null)
 		{
-			mSprite = GetComponentInChildren<UITexture>();
+			mWidget = GetComponentInChildren<UITexture>();
 		}
 		
-		if(mSprite != null)
+		if(mWidget != null)
 		{
-			startColor = mSprite.color;
+			startColor = mWidget.color;
 		}
 	}
 	
 	void Update () {
 		transform.localScale = startScale*(1f+0.05f*Mathf.Cos(2*Time.realtimeSinceStartup));
 		
-		if(pulseColor && mSprite)
+		if(pulseColor && mWidget)
 		{
-			mSprite.color = Color.Lerp(startColor, pulsingColor, 0.5f + Mathf.Cos(2*Time.realtimeSinceStartup)/2);
+			mWidget.color = Color.Lerp(startColor, pulsingColor, 0.5f + Mathf.Cos(2*Time.realtimeSinceStartup)/2);
 		}
 	}
 	
@@ -47,9 +47,9 @@ public class PulsingButton : MonoBehaviour {
 	void OnDisable()
 	{
 		transform.localScale = startScale;	
-		if(pulseColor && mSprite)
+		if(pulseColor && mWidget)
 		{
-			mSprite.color = startColor;
+			mWidget.color = startColor;
 		}
 	}
 }

@@ -11,10 +11,10 @@ public class RenderQueue : MonoBehaviour {
 	void Awake()
 	{
 		rend = GetComponent<Renderer>();
-		up();
+		ApplyRenderQueue();
 	}
 	
-	void up()
+	void ApplyRenderQueue()
 	{
 		if (rend == null)
 		{
@@ -35,6 +35,6 @@ public class RenderQueue : MonoBehaviour {
 	{
 		// refresh re-applies the queue every frame.
 		if (refresh)
-			up();
+			ApplyRenderQueue();
 	}
 }

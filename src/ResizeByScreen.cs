@@ -104,7 +104,7 @@ public class ResizeByScreen : MonoBehaviour
 		// In landscape, portraitOnly objects are reset to unit scale.
 		if (portraitOnly && Screen.width > Screen.height)
 		{
-			transform.localScale = new Vector3(1,1,1);
+			transform.localScale = Vector3.one;
 			return;
 		}
 		
@@ -123,7 +123,7 @@ public class ResizeByScreen : MonoBehaviour
 		}
 		else if (setHeightToWidth)
 		{
-			newScale.z = Screen.width * scaleFactor * percentWidth - widthPadding;;
+			newScale.z = Screen.width * scaleFactor * percentWidth - widthPadding;
 			if (yIsZ)
 				newScale.y = newScale.z;	
 			if (zOne)

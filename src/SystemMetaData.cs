@@ -157,9 +157,9 @@ public class SystemMetaData : MonoBehaviour {
 		}
 		switch(MainController.i.cMode){
 			case(MainController.AppMode.ExploreAR):
-			// The default AppMode value is handled like AR. The same mapping appears in
+			// Menu is handled like AR. The same mapping appears in
 			// ZoomToPart.
-			case(default(MainController.AppMode)):
+			case(MainController.AppMode.Menu):
 				transform.parent = MainController.i.augmentedObjectPivot;
 				MainController.i.augmentedObjectPivot.localRotation = Quaternion.identity;
 				MainController.i.augmentedObjectPivot.localScale = Vector3.one;
@@ -285,7 +285,7 @@ public class SystemMetaData : MonoBehaviour {
 
 		switch(MainController.i.cMode){
 			case(MainController.AppMode.ExploreAR):
-			case(default(MainController.AppMode)):
+			case(MainController.AppMode.Menu):
 				transform.parent = MainController.i.augmentedObjectPivot;
 				MainController.i.augmentedObjectPivot.localRotation = Quaternion.identity;
 				MainController.i.augmentedObjectPivot.localScale = Vector3.one;
@@ -362,10 +362,10 @@ public class SystemMetaData : MonoBehaviour {
 
 		if(newSystem){
 			
-			// The slide-out and slide-in are skipped in the default, digital and viewer modes, and
+			// The slide-out and slide-in are skipped in the menu, digital and viewer modes, and
 			// whenever the current zoom is not the whole body.
 			immediateSwitch = 
-			MainController.i.cMode == default(MainController.AppMode) 
+			MainController.i.cMode == MainController.AppMode.Menu 
 			|| MainController.i.cBodyZoom != MainController.BodyZoom.Body
 			|| MainController.i.cMode == MainController.AppMode.ExploreDigital 
 			|| MainController.i.cMode == MainController.AppMode.Viewer;
@@ -384,11 +384,12 @@ public class SystemMetaData : MonoBehaviour {
 			MainController.i.loadingPrompt.SetActive(true);
 			yield return Resources.UnloadUnusedAssets();
 			System.GC.Collect();
-			// _index follows SystemChoice order and picks the prefab name. The node data order
-			// differs, for example Lymphatic is 1 here but nodeDataObjects[4].
+			// _index follows the chart's order (MainController's index table), not SystemChoice's,
+			// and picks the prefab name. The node data order differs too, for example Lymphatic
+			// is 1 here but nodeDataObjects[4].
 			int _index = 0;
 
-			// enum SystemChoice {Nervous, Lymphatic, Respiratory, URE, Muscular, CardioVascular, Integumentary, Skeletal, Digestive, Everything}
+			// index order {Nervous, Lymphatic, Respiratory, URE, Muscular, CardioVascular, Integumentary, Skeletal, Digestive, Everything}
 			if(_system == MainController.SystemChoice.Lymphatic){
 				_index = 1;
 			}

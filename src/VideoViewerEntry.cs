@@ -69,12 +69,7 @@ public class VideoViewerEntry : MonoBehaviour {
 		// the persistent path.
 		videoPath = newPath;
 
-		bool doBreak = false;
 		if (System.IO.File.Exists(newPath)) {
-			doBreak = true;
-		}
-
-		if (doBreak) {
 			Debug.Log("already exists, dont' have to recopy");
 			yield break;
 		}
@@ -83,9 +78,9 @@ public class VideoViewerEntry : MonoBehaviour {
 			System.IO.Directory.CreateDirectory(Application.persistentDataPath + "/Videos/");
 		}
 
-		string pathTry1 = System.IO.Path.Combine(Application.streamingAssetsPath, oldPath);
+		string sourcePath = System.IO.Path.Combine(Application.streamingAssetsPath, oldPath);
 
-		WWW www = new WWW(pathTry1);
+		WWW www = new WWW(sourcePath);
 
 		float startTime = Time.realtimeSinceStartup;
 		while (false == www.isDone) {

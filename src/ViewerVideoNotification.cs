@@ -92,13 +92,7 @@ public class ViewerVideoNotification : MonoBehaviour
         // Changed before the existence check, so later playback uses the persistent copy even when
         // no copy is made.
         videoToPlay = newPath;
-        bool doBreak = false;
         if (System.IO.File.Exists(newPath))
-        {
-            doBreak = true;
-        }
-
-        if (doBreak)
         {
             Debug.Log("already exists, dont' have to recopy");
             yield break;
@@ -107,8 +101,8 @@ public class ViewerVideoNotification : MonoBehaviour
         if (!System.IO.Directory.Exists(Application.persistentDataPath + "/Videos/"))
             System.IO.Directory.CreateDirectory(Application.persistentDataPath + "/Videos/");
 
-        string pathTry1 = System.IO.Path.Combine(Application.streamingAssetsPath, oldPath);
-        WWW www = new WWW(pathTry1);
+        string sourcePath = System.IO.Path.Combine(Application.streamingAssetsPath, oldPath);
+        WWW www = new WWW(sourcePath);
 
         float startTime = Time.realtimeSinceStartup;
         while (!www.isDone)
