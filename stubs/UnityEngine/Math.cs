@@ -61,7 +61,7 @@ namespace UnityEngine
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public override bool Equals(object o) => o is Vector2 v && x.Equals(v.x) && y.Equals(v.y);
         public override int GetHashCode() => HashCode.Combine(x, y);
-        public override string ToString() => "(" + Fmt.S(x) + ", " + Fmt.S(y) + ")";
+        public override string ToString() => "(" + Fmt.OneDecimal(x) + ", " + Fmt.OneDecimal(y) + ")";
     }
 
     public struct Vector3
@@ -88,7 +88,7 @@ namespace UnityEngine
         public static bool operator !=(Vector3 lhs, Vector3 rhs) => !(lhs == rhs);
         public override bool Equals(object o) => o is Vector3 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
         public override int GetHashCode() => HashCode.Combine(x, y, z);
-        public override string ToString() => "(" + Fmt.S(x) + ", " + Fmt.S(y) + ", " + Fmt.S(z) + ")";
+        public override string ToString() => "(" + Fmt.OneDecimal(x) + ", " + Fmt.OneDecimal(y) + ", " + Fmt.OneDecimal(z) + ")";
     }
 
     public struct Vector4
@@ -195,7 +195,7 @@ namespace UnityEngine
         public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
         public override bool Equals(object o) => o is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
         public override int GetHashCode() => HashCode.Combine(x, y, z, w);
-        public override string ToString() => "(" + Fmt.S(x) + ", " + Fmt.S(y) + ", " + Fmt.S(z) + ", " + Fmt.S(w) + ")";
+        public override string ToString() => "(" + Fmt.OneDecimal(x) + ", " + Fmt.OneDecimal(y) + ", " + Fmt.OneDecimal(z) + ", " + Fmt.OneDecimal(w) + ")";
     }
 
     public struct Matrix4x4
@@ -320,7 +320,7 @@ namespace UnityEngine
 
     static class Fmt
     {
-        internal static string S(float f) => f.ToString("F1", CultureInfo.InvariantCulture);
+        internal static string OneDecimal(float f) => f.ToString("F1", CultureInfo.InvariantCulture);
     }
 
     public enum Space { World = 0, Self = 1 }

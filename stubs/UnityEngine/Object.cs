@@ -105,7 +105,7 @@ namespace UnityEngine
         static GameObject CopyTree(GameObject s, Dictionary<Object, Object> map, List<(Component, Component)> pairs)
         {
             var g = new GameObject(s.name) { layer = s.layer, tag = s.tag };
-            g.self = s.self;
+            g.activeSelfFlag = s.activeSelfFlag;
             map[s] = g;
             map[s.transform] = g.transform;
             g.transform.localPosition = s.transform.localPosition;
@@ -212,21 +212,21 @@ namespace UnityEngine
     {
         internal bool awoken, started, on;
 
-        public Coroutine StartCoroutine(IEnumerator routine) => Player.StartCo(this, routine);
+        public Coroutine StartCoroutine(IEnumerator routine) => Player.StartCoroutine(this, routine);
         public Coroutine StartCoroutine(string methodName)
         {
             var mi = Player.Method(GetType(), methodName);
             if (mi == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
             return Player.Invoke(this, mi, null) is IEnumerator e ? StartCoroutine(e) : null;
         }
-        public void StopAllCoroutines() => Player.StopCos(this);
+        public void StopAllCoroutines() => Player.StopCoroutines(this);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Player.Repeat(this, methodName, time, repeatRate);
     }
 
     public sealed class GameObject : Object
     {
         internal readonly List<Component> comps = new List<Component>();
-        internal bool self = true, asset, keep;
+        internal bool activeSelfFlag = true, asset, keep;
         public string tag = "Untagged";
 
         public GameObject(string name)
@@ -239,13 +239,13 @@ namespace UnityEngine
         public Transform transform { get; }
         public GameObject gameObject => this;
         public int layer { get; set; }
-        public bool activeSelf => self;
-        public bool activeInHierarchy => self && !destroyed && (transform.par is null || transform.par.gameObject.activeInHierarchy);
+        public bool activeSelf => activeSelfFlag;
+        public bool activeInHierarchy => activeSelfFlag && !destroyed && (transform.par is null || transform.par.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
         {
-            if (self == value) return;
-            self = value;
+            if (activeSelfFlag == value) return;
+            activeSelfFlag = value;
             Player.SyncTree(this);
         }
 
@@ -270,7 +270,7 @@ namespace UnityEngine
                 var g = stack.Pop();
                 foreach (var c in g.comps.ToArray()) if (c is T t && !c.destroyed) yield return t;
                 for (int i = g.transform.kids.Count - 1; i >= 0; i--)
-                    if (g.transform.kids[i].gameObject.self) stack.Push(g.transform.kids[i].gameObject);
+                    if (g.transform.kids[i].gameObject.activeSelfFlag) stack.Push(g.transform.kids[i].gameObject);
             }
         }
 

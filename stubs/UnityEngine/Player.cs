@@ -32,7 +32,7 @@ namespace UnityEngine
         internal static bool Suspended;
         internal static readonly List<GameObject> Objects = new List<GameObject>();   // creation order, incl. prefab assets
         internal static readonly List<Object> DestroyQueue = new List<Object>();
-        static readonly List<Coroutine> cos = new List<Coroutine>();
+        static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(MonoBehaviour m, MethodInfo mi, float next, float rate)> repeats = new List<(MonoBehaviour, MethodInfo, float, float)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static string loadName;
@@ -46,7 +46,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var g in Objects) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
-            Objects.Clear(); DestroyQueue.Clear(); cos.Clear(); repeats.Clear();
+            Objects.Clear(); DestroyQueue.Clear(); coroutines.Clear(); repeats.Clear();
             Suspended = false; loadName = null; loadOp = null;
             Prefabs.Clear(); Layers.Clear(); CurrentScene = null; Resources.Clear();
             MousePosition = default; MouseHeld = MouseDown = MouseUp = false;
@@ -93,7 +93,7 @@ namespace UnityEngine
         public static void Frame()
         {
             FrameCount++;
-            GameTime += 1f / 60f;
+            GameTime += Time.deltaTime;
             var mbs = new List<MonoBehaviour>();
             foreach (var g in Objects.ToArray())
                 foreach (var c in g.comps) if (c is MonoBehaviour m) mbs.Add(m);
@@ -112,9 +112,9 @@ namespace UnityEngine
                 if (r.m.gameObject.activeInHierarchy) Invoke(r.m, r.mi, null);
             }
             repeats.RemoveAll(r => r.m.destroyed);
-            foreach (var co in cos.ToArray())
+            foreach (var co in coroutines.ToArray())
                 if (!co.done && co.owner.gameObject.activeInHierarchy) Step(co);
-            cos.RemoveAll(c => c.done);
+            coroutines.RemoveAll(c => c.done);
             foreach (var m in mbs) if (m.on && m.started) Call(m, "LateUpdate");
             while (DestroyQueue.Count > 0)
             {
@@ -142,7 +142,7 @@ namespace UnityEngine
         static void RunStart(MonoBehaviour m)
         {
             m.started = true;
-            if (Call(m, "Start") is IEnumerator e) StartCo(m, e);
+            if (Call(m, "Start") is IEnumerator e) StartCoroutine(m, e);
         }
 
         internal static void SyncTree(GameObject g)
@@ -158,7 +158,7 @@ namespace UnityEngine
             if (Suspended || m.destroyed) return;
             var g = m.gameObject;
             bool act = !g.asset && g.activeInHierarchy;
-            if (!act) StopCos(m);
+            if (!act) StopCoroutines(m);
             if (act && !m.awoken)
             {
                 m.awoken = true;
@@ -190,8 +190,8 @@ namespace UnityEngine
                 if (c is MonoBehaviour m && m.awoken && !m.destroyed) { m.awoken = false; Call(m, "OnDestroy"); }
             foreach (var c in comps) { c.destroyed = true; c.gameObject.comps.Remove(c); }
             foreach (var g in gos) { g.destroyed = true; g.transform.par?.kids.Remove(g.transform); }
-            foreach (var co in cos) if (co.owner.destroyed) co.done = true;
-            cos.RemoveAll(c => c.done);
+            foreach (var co in coroutines) if (co.owner.destroyed) co.done = true;
+            coroutines.RemoveAll(c => c.done);
             repeats.RemoveAll(r => r.m.destroyed);
             Objects.RemoveAll(g => g.destroyed);
         }
@@ -225,7 +225,7 @@ namespace UnityEngine
         }
 
         // ---- coroutines and repeating invokes
-        internal static Coroutine StartCo(MonoBehaviour m, IEnumerator e)
+        internal static Coroutine StartCoroutine(MonoBehaviour m, IEnumerator e)
         {
             if (e == null) return null;
             if (!m.gameObject.activeInHierarchy)
@@ -235,14 +235,14 @@ namespace UnityEngine
             }
             var co = new Coroutine { owner = m };
             co.stack.Push(e);
-            cos.Add(co);
+            coroutines.Add(co);
             Step(co);
             return co;
         }
 
-        internal static void StopCos(MonoBehaviour m)
+        internal static void StopCoroutines(MonoBehaviour m)
         {
-            foreach (var co in cos) if (co.owner == m) co.done = true;
+            foreach (var co in coroutines) if (co.owner == m) co.done = true;
         }
 
         static void Step(Coroutine co)
@@ -264,7 +264,7 @@ namespace UnityEngine
                     co.stack.Pop();
                     if (co.stack.Count > 0) continue;
                     co.done = true;
-                    foreach (var x in cos.ToArray()) if (x.wait == co && !x.done) Step(x);   // `yield return coroutine` resumes as it ends
+                    foreach (var x in coroutines.ToArray()) if (x.wait == co && !x.done) Step(x);   // `yield return coroutine` resumes as it ends
                     return;
                 }
                 var y = top.Current;

@@ -108,7 +108,7 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static Dictionary<string, object> table;
-        static Dictionary<string, object> T => table ??= Load();
+        static Dictionary<string, object> Table => table ??= Load();
         static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
 
         internal static void Reload() { table = null; }
@@ -132,7 +132,7 @@ namespace UnityEngine
         public static void Save()
         {
             var sb = new StringBuilder();
-            foreach (var kv in T)
+            foreach (var kv in Table)
             {
                 string type = kv.Value is int ? "int" : kv.Value is float ? "float" : "string";
                 string v = kv.Value is float x ? x.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
@@ -154,13 +154,13 @@ namespace UnityEngine
             return sb.ToString();
         }
 
-        static V Get<V>(string key, V defaultValue) => key != null && T.TryGetValue(key, out object o) && o is V v ? v : defaultValue;
+        static V Get<V>(string key, V defaultValue) => key != null && Table.TryGetValue(key, out object o) && o is V v ? v : defaultValue;
         public static int GetInt(string key) => Get(key, 0);
         public static int GetInt(string key, int defaultValue) => Get(key, defaultValue);
         public static string GetString(string key) => Get(key, "");
         public static string GetString(string key, string defaultValue) => Get(key, defaultValue);
-        public static void SetInt(string key, int value) { T[key] = value; }
-        public static void SetString(string key, string value) { T[key] = value ?? ""; }
+        public static void SetInt(string key, int value) { Table[key] = value; }
+        public static void SetString(string key, string value) { Table[key] = value ?? ""; }
     }
 
     public class Gyroscope
