@@ -1,10 +1,10 @@
 using UnityEngine;
 using Xunit;
 
-// Job 9: digital mode, the gyro rig, the d-pad, zoom/pan sliders, the move prompt and the background toggle.
+// Digital mode, the gyro rig, the d-pad, zoom/pan sliders, the move prompt and the background toggle.
 public class DigitalTests
 {
-    const string L = "UI Root/VRHUD/Layout/Landscape/", Pad = "UI Root/VRHUD/DPad/DPadH";
+    const string L = "UI Root/VRHUD/Layout/Landscape/";
     static MainController M => MainController.i;
     static GyroCameraController G => Host.Find("UI Root/VRHUD/DPad").GetComponent<GyroCameraController>();
     static Transform CInner => Host.Find("VRWorld/CaveModeCameraPivot/VRGyroController/CInner");

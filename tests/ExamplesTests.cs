@@ -4,7 +4,7 @@ using Xunit;
 
 public class ExamplesTests
 {
-    // Job 22: the character starts with its listed items attached, the random button equips a new
+    // The character starts with its listed items attached, the random button equips a new
     // item, and the slots pick up and swap items between the backpack and the equipment.
     [Fact]
     public void InventoryExamplesEquipAttachAndSwapItems()

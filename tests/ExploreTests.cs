@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 2-8: the ExploreMode menu, AR tracking, systems on the chart, dropdowns, sex, labels, moving the model.
+// The ExploreMode menu, AR tracking, systems on the chart, dropdowns, sex, labels, moving the model.
 public class ExploreTests
 {
     const string IH = "UI Root/HUD/Layout/Landscape/InteractablesH/";

@@ -22,7 +22,7 @@ public class GameTests
         return h;
     }
 
-    // Job 18: question and hint, the right piece flies to its system and the bar grows, a wrong one
+    // Question and hint, the right piece flies to its system and the bar grows, a wrong one
     // buzzes and adds a red X, quit returns to the explore scene.
     [Fact]
     public void GameButtonOpensTheQuizWhereThePiecesAnswerIt()
@@ -157,7 +157,7 @@ public class GameTests
         Assert.Equal(0, Player.ErrorCount);
     }
 
-    // Job 19: continuous focus is asked; refused, focus is triggered every 2 s while nothing is tracked.
+    // Continuous focus is asked; refused, focus is triggered every 2 s while nothing is tracked.
     [Fact]
     public void CameraFocusFallsBackToTriggerWhileNothingIsTracked()
     {

@@ -9,7 +9,7 @@ public class LanguageTests
 
     static string Text(string path) => Host.Need<UILabel>(path).text;
 
-    // Job 13: the Spanish button switches labels, buttons, flag, images, chart images and the system title;
+    // The Spanish button switches labels, buttons, flag, images, chart images and the system title;
     // the choice is stored and a restarted host starts in Spanish.
     [Fact]
     public void SpanishButtonSwitchesEverythingAndSurvivesARestart()

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 20: turning the screen swaps the portrait/landscape assets and lays the UI out again from the UIRoot's height.
+// Turning the screen swaps the portrait/landscape assets and lays the UI out again from the UIRoot's height.
 public class LayoutTests
 {
     static Transform T(string path) => Host.Find(path);

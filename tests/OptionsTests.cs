@@ -7,7 +7,7 @@ public class OptionsTests
 {
     const string Opt = "UI Root/MainMenu/OptionsPanel/", Ad = "UI Root/MainMenu/Crossbrand";
 
-    // Job 15: music and VR-prompt checkboxes, the cube colours popup and the mute button.
+    // Music and VR-prompt checkboxes, the cube colours popup and the mute button.
     [Fact]
     public void OptionsToggleMusicPromptCubesAndMute()
     {
@@ -51,7 +51,7 @@ public class OptionsTests
         Assert.True(MainController.i.dontPromptVRMode);
     }
 
-    // Job 16: the support alert, Yes opens a mailto with the device details, No nothing; the link opens a web view.
+    // The support alert, Yes opens a mailto with the device details, No nothing; the link opens a web view.
     [Fact]
     public void SupportEmailAndWebPage()
     {
@@ -78,7 +78,7 @@ public class OptionsTests
         Assert.Equal(0, Player.ErrorCount);
     }
 
-    // Job 17: the advert shows both images; a click opens the app's store link and removes it.
+    // The advert shows both images; a click opens the app's store link and removes it.
     [Fact]
     public void AdvertShowsAndOpensStoreLink()
     {

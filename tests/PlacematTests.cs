@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 12: placemat mode (PlacematTrackerBehaviour, PlacematController, Anatomy_SystemMetaData, MetaDataSubObject, AnatomyUIPlacemat).
+// Placemat mode (PlacematTrackerBehaviour, PlacematController, Anatomy_SystemMetaData, MetaDataSubObject, AnatomyUIPlacemat).
 public class PlacematTests
 {
     const string UI = "UI Root/HUDPlacemat/Interactive/";

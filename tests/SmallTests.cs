@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 21: the small behaviours where the app uses them, run by frames and clicks.
+// The small behaviours where the app uses them, run by frames and clicks.
 public class SmallTests
 {
     const string Menu = "UI Root/MainMenu/", Over = "UI Root/PauseScreen/Override/";

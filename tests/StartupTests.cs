@@ -4,7 +4,7 @@ using Xunit;
 
 public class StartupTests
 {
-    // Job 1: the remote texts are fetched into persistentDataPath, the Android datasets are copied,
+    // The remote texts are fetched into persistentDataPath, the Android datasets are copied,
     // the loading bar follows the scene load, and ExploreMode's main menu shows.
     [Fact]
     public void StartupFetchesTextsCopiesDatasetsAndReachesTheMenu()

@@ -11,7 +11,7 @@ public class UnlockTests
     static GameObject Go(string path) { var t = Host.Find(path); return t == null ? null : t.gameObject; }
     static int Authorized => PlayerPrefs.GetInt("isAuthorizedDevice");
 
-    // Job 14: behind the lock every screen refuses and stays up; a test's own owned purchase opens everything.
+    // Behind the lock every screen refuses and stays up; a test's own owned purchase opens everything.
     [Fact]
     public void UnlockScreensStayUpWhileLockedAndAnOwnedPurchaseOpensEverything()
     {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 10 and 11: the viewer (definitions, voice-over, fullscreen, moves, close) and the videos.
+// The viewer (definitions, voice-over, fullscreen, moves, close) and the videos.
 public class ViewerTests
 {
     const string IH = "UI Root/HUD/Layout/Landscape/InteractablesH/", V = "UI Root/Viewer/", VP = "UI Root/MainMenu/VideosPanel/";
