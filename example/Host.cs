@@ -68,9 +68,9 @@ public class Host
             case "click": Click(rest); break;
             case "drag": Drag(new Vector2(F(a[1]), F(a[2])), new Vector2(F(a[3]), F(a[4])), a.Length > 5 ? I(a[5]) : 10); break;
             case "pinch": Pinch(new Vector2(F(a[1]), F(a[2])), F(a[3]), a.Length > 4 ? I(a[4]) : 10); break;
-            case "slide": Last(rest, out var sp, out var sv); Need<UIProgressBar>(sp).value = F(sv); Frames(1); break;
-            case "choose": Last(rest, out var cp, out var ci); Need<UIPopupList>(cp).value = ci; Frames(1); break;
-            case "type": Last(rest, out var tp, out var tt); Need<UIInput>(tp).value = tt; Frames(1); break;
+            case "slide": SplitPathAndValue(rest, out var sliderPath, out var sliderValue); Need<UIProgressBar>(sliderPath).value = F(sliderValue); Frames(1); break;
+            case "choose": SplitPathAndValue(rest, out var listPath, out var item); Need<UIPopupList>(listPath).value = item; Frames(1); break;
+            case "type": SplitPathAndValue(rest, out var inputPath, out var text); Need<UIInput>(inputPath).value = text; Frames(1); break;
             case "key": Player.KeysDown.Add((KeyCode)Enum.Parse(typeof(KeyCode), a[1])); Frames(1); break;
             case "track":
                 if (!Vuforia.TrackableBehaviour.Track(a[1], a[2] == "found")) Console.WriteLine("no target " + a[1]);
@@ -88,7 +88,7 @@ public class Host
     static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
     // "PATH VALUE": both may hold spaces; the path is the shortest prefix that names an object.
-    static void Last(string rest, out string path, out string value)
+    static void SplitPathAndValue(string rest, out string path, out string value)
     {
         for (int i = rest.IndexOf(' '); i > 0; i = rest.IndexOf(' ', i + 1))
             if (Find(rest.Substring(0, i)) != null)

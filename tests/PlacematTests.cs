@@ -122,7 +122,7 @@ public class PlacematTests
         var go = new GameObject("05_Muscular");
         go.transform.SetParent(P.transform, false);
         go.transform.localPosition = new Vector3(0, 0, -4);
-        B.Box(go, 2, 0.1f, 1.2f);
+        Make.Box(go, 2, 0.1f, 1.2f);
         go.AddComponent<PlacematCollider>();
         go.AddComponent<NodeDefinitionHelper>();
         go.AddComponent<Node>();

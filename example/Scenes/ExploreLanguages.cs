@@ -16,25 +16,25 @@ namespace Scenes
             title.GetComponent<LanguageLabel>().useOriginalForEnglish = true;
 
             // The language corner: "Language: <name>", the current flag and one button per language.
-            var group = B.Obj("Language", main, 480, -290).transform;
-            var multi = B.Label("Label", group, "Language", 0, 50).gameObject.AddComponent<LanguageLabelMulti>();
+            var group = Make.Obj("Language", main, 480, -290).transform;
+            var multi = Make.Label("Label", group, "Language", 0, 50).gameObject.AddComponent<LanguageLabelMulti>();
             multi.key = "language";
             multi.moreKeys = new[] { "language_name" };
             multi.delimiter = ": ";
-            var flag = B.Obj("Flag", group, -170).AddComponent<UITexture>();
+            var flag = Make.Obj("Flag", group, -170).AddComponent<UITexture>();
             flag.height = 40;
             flag.gameObject.AddComponent<LanguageFlag>();
             string[] langs = { "English", "Spanish" }, names = { "English", "Español" };
             for (int i = 0; i < langs.Length; i++)
             {
-                var b = B.Button(langs[i], group, -70 + 140 * i, 0, null, null, 120, 44);
+                var b = Make.Button(langs[i], group, -70 + 140 * i, 0, null, null, 120, 44);
                 b.gameObject.AddComponent<LanguageButton>().language = langs[i];
-                B.Label("Label", b.transform, names[i]);
+                Make.Label("Label", b.transform, names[i]);
             }
 
             UITexture Picture(string name, Transform p, float x, float y, int w, int h)
             {
-                var t = B.Obj(name, p, x, y).AddComponent<UITexture>();
+                var t = Make.Obj(name, p, x, y).AddComponent<UITexture>();
                 t.width = w;
                 t.height = h;
                 return t;
@@ -48,18 +48,18 @@ namespace Scenes
             {
                 var t = managers.AddComponent<EnglishToggle>();
                 t.enableWhenEnglish = english;
-                t.targets = new[] { B.Label(name, cred, text, 0, y).gameObject };
+                t.targets = new[] { Make.Label(name, cred, text, 0, y).gameObject };
             }
             Only("VoiceCredits", "Voices recorded in English", 40, true);
             Only("TranslationCredits", "Traducción al español", 0, false);
 
             // The printed chart's four quarters share the swapper's materials; the whole chart shows
             // beside the menu's Explore button and behind the digital-mode model.
-            var chart = B.Obj("ChartImage", Chart, 0, -0.05f, 0);
+            var chart = Make.Obj("ChartImage", Chart, 0, -0.05f, 0);
             var sw = chart.AddComponent<ChartImageSwapper>();
             Material Quarter(string n, float x, float z)
             {
-                var r = B.Obj(n, chart.transform, x, 0, z).AddComponent<Renderer>();
+                var r = Make.Obj(n, chart.transform, x, 0, z).AddComponent<Renderer>();
                 return r.sharedMaterial = new Material { name = "Chart" + n };
             }
             sw.TL = Quarter("TL", -4, 2.5f);
@@ -67,7 +67,7 @@ namespace Scenes
             sw.BL = Quarter("BL", -4, -2.5f);
             sw.BR = Quarter("BR", 4, -2.5f);
             Picture("ChartPicture", main, -300, 80, 80, 120).gameObject.AddComponent<ChartImageMain>();
-            var board = B.Obj("ChartBoard", VRWorld, 0, 0, 28);
+            var board = Make.Obj("ChartBoard", VRWorld, 0, 0, 28);
             board.AddComponent<Renderer>();
             board.AddComponent<ChartImageMain>();
         }

@@ -24,10 +24,10 @@ namespace Scenes
             Corner("Menu", 210);
             m.currentSystemLabel.gameObject.AddComponent<TextWidthByScreen>().percentWidth = 0.5f;
             // A strip behind the portrait sex buttons: screen-wide in portrait, unit scale in landscape.
-            var strip = B.Obj("BottomStrip", Hud, 0, -560, 5);
+            var strip = Make.Obj("BottomStrip", Hud, 0, -560, 5);
             var rs = strip.AddComponent<ResizeByScreen>();
             rs.scaleWidth = rs.portraitOnly = true;
-            var ss = B.Sprite("Sprite", strip.transform);
+            var ss = Make.Sprite("Sprite", strip.transform);
             ss.width = 1;
             ss.height = 120;
             var tapHint = Text("TapHint", Hud, "tap_hint", 0, 260).gameObject;
@@ -38,15 +38,15 @@ namespace Scenes
             full.scaleWidth = full.scaleHeight = true;
             over.AddComponent<DisableOtherOnEnable>().targetToDisable = tapHint;
             var scan = over.AddComponent<PauseScanline>();
-            scan.ping_Line = B.Obj("Ping", over.transform, 0, 300).transform;
-            scan.pong_Line = B.Obj("Pong", over.transform, 0, -300).transform;
-            var bar = B.Obj("ScanBar", over.transform);
+            scan.ping_Line = Make.Obj("Ping", over.transform, 0, 300).transform;
+            scan.pong_Line = Make.Obj("Pong", over.transform, 0, -300).transform;
+            var bar = Make.Obj("ScanBar", over.transform);
             bar.AddComponent<ResizeByScreen>().scaleWidth = true;
             scan.linePositioner = bar.transform;
-            scan.scanLine = B.Obj("Line", bar.transform).AddComponent<UITexture>();
+            scan.scanLine = Make.Obj("Line", bar.transform).AddComponent<UITexture>();
             scan.scanLine.width = 1;
             scan.scanLine.height = 4;
-            var tips = B.Obj("Tips", over.transform, 0, -250);
+            var tips = Make.Obj("Tips", over.transform, 0, -250);
             var clip = tips.AddComponent<UIPanel>();
             clip.clipping = UIDrawCall.Clipping.SoftClip;
             clip.clipRange = new Vector4(0, 0, 1200, 100);
@@ -69,9 +69,9 @@ namespace Scenes
 
             // Main menu: a random backdrop each time it shows, the buy badge bounces, the Start buttons pulse
             // until either is used, the language buttons click.
-            var bd = B.Obj("Backdrops", MenuPanel.transform, 0, 0, 20);
+            var bd = Make.Obj("Backdrops", MenuPanel.transform, 0, 0, 20);
             bd.AddComponent<RandomlyActivateOneOnEnable>().objectsToRandomize =
-                Array.ConvertAll(new[] { "Heart", "Brain", "Skeleton" }, n => B.Sprite(n, bd.transform).gameObject);
+                Array.ConvertAll(new[] { "Heart", "Brain", "Skeleton" }, n => Make.Sprite(n, bd.transform).gameObject);
             BuyBadge.AddComponent<Animation>().clip = new AnimationClip { name = "Bounce", length = 1 };
             BuyBadge.AddComponent<PlayAnimationOnEnable>().animationName = "Bounce";
             var p1 = ExplorePanel.transform.Find("Start").gameObject.AddComponent<PulsingButton>();
@@ -97,15 +97,15 @@ namespace Scenes
             // A cutout of each system standing on its placemat node, turned to the camera.
             foreach (var n in Placemat.nodeDataObjects)
             {
-                var c = B.Obj("Cutout", n.transform, 0, 1, 0);
+                var c = Make.Obj("Cutout", n.transform, 0, 1, 0);
                 c.AddComponent<Renderer>();
                 c.AddComponent<SystemCutout>();
             }
 
             // The loading prompt spawns its spinner; digital mode's background scrolls; a dimmer shows with the viewer.
-            B.Obj("Spinner", m.loadingPrompt.transform, 0, -80).AddComponent<SpawnOnStart>().prefab = Player.Prefabs["UI/Spinner"];
+            Make.Obj("Spinner", m.loadingPrompt.transform, 0, -80).AddComponent<SpawnOnStart>().prefab = Player.Prefabs["UI/Spinner"];
             m.vrBackground.AddComponent<MaterialScroller>().scrollAmount = new Vector2(0.02f, 0);
-            var dim = B.Obj("Dimmer", UiRoot, 0, 0, -20, false);
+            var dim = Make.Obj("Dimmer", UiRoot, 0, 0, -20, false);
             var ds = dim.AddComponent<UISprite>();
             ds.width = ds.height = 4000;
             ds.color = new Color(0, 0, 0, 0.6f);

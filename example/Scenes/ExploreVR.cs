@@ -16,17 +16,17 @@ namespace Scenes
             pads.landscapeAssets = g.dPadCollider[0];
             pads.portraitAssets = g.dPadCollider[1];
 
-            var layout = B.Obj("Layout", hud).AddComponent<ToggleLandscapePortraitAssets>();
-            var land = (layout.landscapeAssets = B.Obj("Landscape", layout.transform)).transform;
-            var port = (layout.portraitAssets = B.Obj("Portrait", layout.transform, active: false)).transform;
+            var layout = Make.Obj("Layout", hud).AddComponent<ToggleLandscapePortraitAssets>();
+            var land = (layout.landscapeAssets = Make.Obj("Landscape", layout.transform)).transform;
+            var port = (layout.portraitAssets = Make.Obj("Portrait", layout.transform, active: false)).transform;
 
             // Vertical sliders; values set before onChange is wired so building runs no app code.
             UISlider Slider(string n, Transform p, float x, float value, string method)
             {
-                var go = B.Obj(n, p, x);
-                B.Box(go, 40, 300);
+                var go = Make.Obj(n, p, x);
+                Make.Box(go, 40, 300);
                 go.AddComponent<UISprite>();
-                B.Sprite("Thumb", go.transform);
+                Make.Sprite("Thumb", go.transform);
                 var s = go.AddComponent<UISlider>();
                 s.value = value;
                 s.onChange.Add(new EventDelegate(m, method));
@@ -44,7 +44,7 @@ namespace Scenes
             for (int i = 0; i < 2; i++)
             {
                 var b = Btn("BackgroundToggle", holders[i], at[i].x, at[i].y, m, "ToggleBackground", null, 260);
-                bgs[i] = B.Sprite("BG", b.transform, -67).gameObject;
+                bgs[i] = Make.Sprite("BG", b.transform, -67).gameObject;
                 ons[i] = Text("On", b.transform, "bg_on", -67);
                 offs[i] = Text("Off", b.transform, "bg_off", 63);
                 offs[i].color = Color.black;

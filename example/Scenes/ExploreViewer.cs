@@ -25,8 +25,8 @@ namespace Scenes
             v.toggleScreensOnEnable = new[] { Hud.Find("Back").gameObject, Hud.Find("Menu").gameObject, Hud.Find("Layout").gameObject };
 
             // Over the model: offers the video of the label set shown (ViewerVideoNotification's own table).
-            var note = B.Obj("VideoNotification", vt, -320, 300);
-            B.Box(note, 300, 50);
+            var note = Make.Obj("VideoNotification", vt, -320, 300);
+            Make.Box(note, 300, 50);
             note.AddComponent<UISprite>();
             Text("Label", note.transform, "video_watch");
             note.AddComponent<ViewerVideoNotification>();
@@ -34,37 +34,37 @@ namespace Scenes
             // Video label nodes beside the heart labels: tapping one plays its video and unlocks it.
             foreach (var set in new[] { "MaleCardio_Torso", "FemaleCardio_Torso" })
             {
-                var go = B.Obj("HeartVideo", Meta.labelHolder.transform.Find(set), -1.6f, 0.3f, -0.3f);
-                B.Box(go, 1.4f, 0.1f, 0.4f);
+                var go = Make.Obj("HeartVideo", Meta.labelHolder.transform.Find(set), -1.6f, 0.3f, -0.3f);
+                Make.Box(go, 1.4f, 0.1f, 0.4f);
                 go.AddComponent<Node>().mNodeData.videoPath = "Videos/Heart.m4v";
                 go.AddComponent<NodeDefinitionHelper>().key = "lbl_HeartVideo";
                 go.AddComponent<VideoLabel>();
-                B.Label("Text", go.transform, "heart video");
-                B.Sprite("Background", go.transform);
+                Make.Label("Text", go.transform, "heart video");
+                Make.Sprite("Background", go.transform);
             }
 
             // The videos list, opened from the main menu; inactive until then so VideoViewerController.Start has run.
-            B.Obj("VideoViewer").AddComponent<VideoViewerController>();
+            Make.Obj("VideoViewer").AddComponent<VideoViewerController>();
             var main = MenuPanel.gameObject;
-            var panel = B.Obj("VideosPanel", Menu.transform, active: false);
+            var panel = Make.Obj("VideosPanel", Menu.transform, active: false);
             var pt = panel.transform;
-            B.HideShow(Btn("Videos", main.transform, -480, -290, null, null, "menu_videos", 240), new[] { main }, panel);
+            Make.HideShow(Btn("Videos", main.transform, -480, -290, null, null, "menu_videos", 240), new[] { main }, panel);
             Text("Title", pt, "menu_videos", 0, 250);
             var hint = Text("FindVideos", pt, "videos_find", 0, -200).gameObject;
             hint.SetActive(false);
             string[] names = { "BloodVessels", "Brain", "Heart", "Lungs", "Muscles", "Skeletal" };
             for (int i = 0; i < names.Length; i++)
             {
-                var e = B.Obj(names[i], pt, i % 2 == 0 ? -170 : 170, 150 - 100 * (i / 2));
-                B.Box(e, 300, 80);
+                var e = Make.Obj(names[i], pt, i % 2 == 0 ? -170 : 170, 150 - 100 * (i / 2));
+                Make.Box(e, 300, 80);
                 e.AddComponent<UISprite>();
                 Text("Label", e.transform, "video_" + names[i]);
-                B.Sprite("Lock", e.transform, -120);
+                Make.Sprite("Lock", e.transform, -120);
                 var entry = e.AddComponent<VideoViewerEntry>();
                 entry.videoName = names[i];
                 entry.findVideosToUnlock = hint;
             }
-            B.HideShow(Btn("Back", pt, 0, -280, null, null, "btn_back"), new[] { panel }, main);
+            Make.HideShow(Btn("Back", pt, 0, -280, null, null, "btn_back"), new[] { panel }, main);
         }
     }
 }

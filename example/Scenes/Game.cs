@@ -9,30 +9,30 @@ namespace Scenes
         public static void Build()
         {
             var u = Ui.Root("UI Root").transform;
-            var gm = B.Obj("GameMode").AddComponent<GameMode>();
+            var gm = Make.Obj("GameMode").AddComponent<GameMode>();
 
             // The screens and windows.
             GameObject Panel(string name, Transform parent, string title = null, bool active = false)
             {
-                var w = B.Obj(name, parent, 0, 0, 0, active);
+                var w = Make.Obj(name, parent, 0, 0, 0, active);
                 if (title == null) return w;
-                var ll = B.Label("Title", w.transform, title, 0, 120).gameObject.AddComponent<LanguageLabel>();
+                var ll = Make.Label("Title", w.transform, title, 0, 120).gameObject.AddComponent<LanguageLabel>();
                 ll.key = "game_" + name.ToLowerInvariant();
                 ll.useOriginalForEnglish = true;
                 return w;
             }
             void HideShowButton(string name, Transform parent, float x, float y, GameObject hide, GameObject show = null)
             {
-                B.HideShow(B.Button(name, parent, x, y), B.Arr(hide), show != null ? B.Arr(show) : new GameObject[0]);
+                Make.HideShow(Make.Button(name, parent, x, y), Make.Arr(hide), show != null ? Make.Arr(show) : new GameObject[0]);
             }
             void AgainAndQuit(Transform parent)
             {
-                B.Button("Again", parent, -110, -280, gm, "StartOver");
-                B.Button("Quit", parent, 110, -280, gm, "QuitToMainMenu");
+                Make.Button("Again", parent, -110, -280, gm, "StartOver");
+                Make.Button("Quit", parent, 110, -280, gm, "QuitToMainMenu");
             }
 
             // The HUD: question, progress and misses, in a wide and a tall layout.
-            var hud = B.Obj("HUD", u);
+            var hud = Make.Obj("HUD", u);
             var orient = hud.AddComponent<ToggleLandscapePortraitAssets>();
             var labels = new UILabel[2];
             var bars = new UIProgressBar[2];
@@ -42,46 +42,46 @@ namespace Scenes
             for (int k = 0; k < 2; k++)
             {
                 bool wide = k == 0;
-                var g = B.Obj(wide ? "Wide" : "Tall", hud.transform, 0, 0, 0, wide).transform;
+                var g = Make.Obj(wide ? "Wide" : "Tall", hud.transform, 0, 0, 0, wide).transform;
                 float top = wide ? 300 : 560;
-                labels[k] = B.Label("Question", g, "", 0, top);
-                bars[k] = B.Obj("Progress", g, wide ? -400 : -300, -top).AddComponent<UIProgressBar>();
-                B.Sprite("Foreground", bars[k].transform);
-                thumbs[k] = B.Sprite("Thumb", bars[k].transform).transform;
+                labels[k] = Make.Label("Question", g, "", 0, top);
+                bars[k] = Make.Obj("Progress", g, wide ? -400 : -300, -top).AddComponent<UIProgressBar>();
+                Make.Sprite("Foreground", bars[k].transform);
+                thumbs[k] = Make.Sprite("Thumb", bars[k].transform).transform;
                 xs[k] = new GameObject[3];
-                for (int i = 0; i < 3; i++) xs[k][i] = B.Sprite("RedX" + i, g, (wide ? 450 : 180) + 60 * i, top - 60).gameObject;
+                for (int i = 0; i < 3; i++) xs[k][i] = Make.Sprite("RedX" + i, g, (wide ? 450 : 180) + 60 * i, top - 60).gameObject;
                 foreach (var x in xs[k]) x.SetActive(false);
-                fingers[k] = B.Sprite("Finger", g, 60, wide ? -60 : -120).gameObject;
+                fingers[k] = Make.Sprite("Finger", g, 60, wide ? -60 : -120).gameObject;
             }
             orient.landscapeAssets = hud.transform.Find("Wide").gameObject;
             orient.portraitAssets = hud.transform.Find("Tall").gameObject;
 
             var playing = Panel("Playing", u, null, true);
-            var quit = B.Button("Quit", playing.transform, -560, 300, gm, "QuitToMainMenu").gameObject.AddComponent<PositionByScreen>();
+            var quit = Make.Button("Quit", playing.transform, -560, 300, gm, "QuitToMainMenu").gameObject.AddComponent<PositionByScreen>();
             quit.setX = quit.setY = true;
             quit.positionByX = -0.5f;
             quit.offsetX = 80;
             quit.positionByY = 0.5f;
             quit.offsetY = -60;
-            var pause = B.Obj("Paused", u, 0, -250);
-            var scanText = B.Label("Text", pause.transform, "Point the camera at the chart to play in AR").gameObject.AddComponent<LanguageLabel>();
+            var pause = Make.Obj("Paused", u, 0, -250);
+            var scanText = Make.Label("Text", pause.transform, "Point the camera at the chart to play in AR").gameObject.AddComponent<LanguageLabel>();
             scanText.key = "game_scan";
             scanText.useOriginalForEnglish = true;
-            var scan = B.Obj("Scanline", pause.transform);
+            var scan = Make.Obj("Scanline", pause.transform);
             var scanline = pause.AddComponent<PauseScanline>();
-            scanline.ping_Line = B.Obj("Ping", pause.transform, 0, 300).transform;
-            scanline.pong_Line = B.Obj("Pong", pause.transform, 0, -300).transform;
+            scanline.ping_Line = Make.Obj("Ping", pause.transform, 0, 300).transform;
+            scanline.pong_Line = Make.Obj("Pong", pause.transform, 0, -300).transform;
             scanline.linePositioner = scan.transform;
             scanline.scanLine = scan.AddComponent<UITexture>();
 
             var correct = Panel("Correct", u, "Correct!");
-            gm.hintLabelSystem = B.Label("System", correct.transform, "", 0, 60);
-            gm.hintLabelCorrect = B.Label("Hint", correct.transform, "", 0, 0);
-            var next = B.Button("Next", correct.transform, 0, -280, gm, "NewQuestion");
-            next.gameObject.AddComponent<HideShow>().hideThese = B.Arr(correct);
+            gm.hintLabelSystem = Make.Label("System", correct.transform, "", 0, 60);
+            gm.hintLabelCorrect = Make.Label("Hint", correct.transform, "", 0, 0);
+            var next = Make.Button("Next", correct.transform, 0, -280, gm, "NewQuestion");
+            next.gameObject.AddComponent<HideShow>().hideThese = Make.Arr(correct);
 
             var incorrect = Panel("Incorrect", u, "Try again");
-            gm.hintLabelIncorrect = B.Label("Hint", incorrect.transform, "", 0, 0);
+            gm.hintLabelIncorrect = Make.Label("Hint", incorrect.transform, "", 0, 0);
             HideShowButton("OK", incorrect.transform, 0, -280, incorrect);
 
             var over = Panel("GameOver", u, "Game over");
@@ -93,40 +93,40 @@ namespace Scenes
 
             // The unlock window (a banner at the top), opened by the placemat target on a device that is not authorized.
             var auth = Panel("Auth", u);
-            B.Label("Title", auth.transform, "Enter your key", 0, 260);
+            Make.Label("Title", auth.transform, "Enter your key", 0, 260);
             var check = auth.AddComponent<AuthCheck>();
-            var entry = B.Obj("KeyEntry", auth.transform);
-            var code = B.Obj("Code", entry.transform, 0, 200);
-            B.Box(code, 300, 40);
+            var entry = Make.Obj("KeyEntry", auth.transform);
+            var code = Make.Obj("Code", entry.transform, 0, 200);
+            Make.Box(code, 300, 40);
             check.codeEntry = code.AddComponent<UIInput>();
-            check.codeEntry.label = B.Label("Label", code.transform, "");
-            B.Button("Submit", entry.transform, 0, 150, check, "OnCodeSubmit");
-            B.Button("Buy", entry.transform, -220, 100, check, "PurchaseKey");
-            B.Button("Restore", entry.transform, 0, 100, check, "RestoreKey");
-            var help = B.Obj("KeyHelp", auth.transform, 0, 0, 0, false);
-            B.Label("Text", help.transform, "Your key is printed on the chart's packaging", 0, 200);
+            check.codeEntry.label = Make.Label("Label", code.transform, "");
+            Make.Button("Submit", entry.transform, 0, 150, check, "OnCodeSubmit");
+            Make.Button("Buy", entry.transform, -220, 100, check, "PurchaseKey");
+            Make.Button("Restore", entry.transform, 0, 100, check, "RestoreKey");
+            var help = Make.Obj("KeyHelp", auth.transform, 0, 0, 0, false);
+            Make.Label("Text", help.transform, "Your key is printed on the chart's packaging", 0, 200);
             HideShowButton("Help", entry.transform, 220, 100, entry, help);
             HideShowButton("Back", help.transform, 0, 100, help, entry);
-            var block = B.Obj("InputBlock", auth.transform, 0, 0, -5, false);
-            B.Box(block, 4000, 4000);
+            var block = Make.Obj("InputBlock", auth.transform, 0, 0, -5, false);
+            Make.Box(block, 4000, 4000);
             check.inputBlock = block;
             check.keyHelp = help;
             check.keyEntry = entry;
 
             // The 3D world: the AR camera over the chart, the fixed game camera looking down at the board.
-            var ar = B.Obj("ARCamera", null, 45, 8, -9.5f);
+            var ar = Make.Obj("ARCamera", null, 45, 8, -9.5f);
             ar.transform.localRotation = Quaternion.Euler(45, 0, 0);
             ar.AddComponent<Camera>();
             ar.AddComponent<AndroidCameraFocus>();
-            var gameCam = B.Obj("GameCamera", null, 45, 9.9f, -1.1f);
+            var gameCam = Make.Obj("GameCamera", null, 45, 9.9f, -1.1f);
             gameCam.transform.localRotation = Quaternion.Euler(90, 0, 0);
             gameCam.tag = "MainCamera";
-            B.Obj("WorldTracking").AddComponent<HandleWorldTracking>();
-            B.Obj("FingerGestures").AddComponent<FingerGestures>();
+            Make.Obj("WorldTracking").AddComponent<HandleWorldTracking>();
+            Make.Obj("FingerGestures").AddComponent<FingerGestures>();
 
             ChartTrackableEventHandler Target(string name)
             {
-                var go = B.Obj(name, null, 45, 0, 0);
+                var go = Make.Obj(name, null, 45, 0, 0);
                 go.AddComponent<TrackableBehaviour>();
                 return go.AddComponent<ChartTrackableEventHandler>();
             }
@@ -137,16 +137,16 @@ namespace Scenes
             mat.placematObjects = new GameObject[0];
             mat.authCheck = auth;
 
-            var board = B.Obj("Board", chart.transform);
+            var board = Make.Obj("Board", chart.transform);
             board.AddComponent<Animation>();
             var intro = board.AddComponent<PlayAnimationOnTrack>();
             intro.tracker = chart;
             intro.delayWhileActive = auth;
-            var playArea = B.Obj("PlayArea", board.transform, 0, 0, -3);
-            var body = B.Obj("Body", board.transform, 0, 0, 1.5f);
-            var winArea = B.Obj("WinArea", board.transform, 0, 0, -3, false);
+            var playArea = Make.Obj("PlayArea", board.transform, 0, 0, -3);
+            var body = Make.Obj("Body", board.transform, 0, 0, 1.5f);
+            var winArea = Make.Obj("WinArea", board.transform, 0, 0, -3, false);
             var floor = winArea.AddComponent<DanceFloor>();
-            floor.floorColors = B.Arr(Color.red, Color.green, Color.blue, Color.yellow, Color.magenta);
+            floor.floorColors = Make.Arr(Color.red, Color.green, Color.blue, Color.yellow, Color.magenta);
             winArea.AddComponent<Renderer>();
 
             // Nine pieces in a 3x3 tray, each flying to its system, stacked as layers on the body.
@@ -155,10 +155,10 @@ namespace Scenes
             for (int k = 0; k < 9; k++)
             {
                 var s = (GameSystem.BodySystem)(k + 1);
-                var target = B.Obj(s.ToString(), body.transform, 0, 0.01f * k, 0).AddComponent<GameSystem>();
+                var target = Make.Obj(s.ToString(), body.transform, 0, 0.01f * k, 0).AddComponent<GameSystem>();
                 target.system = s;
-                var piece = B.Obj(s.ToString(), playArea.transform, (k % 3 - 1) * 1.4f, 0, (1 - k / 3) * 1.4f);
-                B.Box(piece, 1.2f, 0.3f, 1.2f);
+                var piece = Make.Obj(s.ToString(), playArea.transform, (k % 3 - 1) * 1.4f, 0, (1 - k / 3) * 1.4f);
+                Make.Box(piece, 1.2f, 0.3f, 1.2f);
                 var answer = piece.AddComponent<GameSystem>();
                 answer.system = s;
                 answer.tweenTarget = target.gameObject;
@@ -166,14 +166,14 @@ namespace Scenes
                 gm.bodySystems[k] = target;
             }
 
-            var pauseScreen = B.Obj("PauseScreen").AddComponent<GamePauseScreen>();
-            pauseScreen.trackers = B.Arr(chart, placemat);
+            var pauseScreen = Make.Obj("PauseScreen").AddComponent<GamePauseScreen>();
+            pauseScreen.trackers = Make.Arr(chart, placemat);
             pauseScreen.pauseScreenToggle = pause;
 
             // The sounds and the two music clips (no audio data here: placeholder clips).
             AudioSource Sfx(string name)
             {
-                var a = B.Obj(name, gm.transform).AddComponent<AudioSource>();
+                var a = Make.Obj(name, gm.transform).AddComponent<AudioSource>();
                 a.clip = new AudioClip { name = name };
                 return a;
             }
@@ -200,8 +200,8 @@ namespace Scenes
             gm.authWindow = auth;
             gm.playingScreen = playing;
             gm.winningScreen = winning;
-            gm.playAreas = B.Arr(playArea);
-            gm.winAreas = B.Arr(winArea);
+            gm.playAreas = Make.Arr(playArea);
+            gm.winAreas = Make.Arr(winArea);
             gm.gameCamera = gameCam.AddComponent<Camera>();
         }
     }

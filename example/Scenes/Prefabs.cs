@@ -23,18 +23,18 @@ namespace Scenes
                 foreach (var n in Names(sex)) Player.AddPrefab("Systems/" + n, Model(n, null));
             for (int i = 0; i < Nodes.Length; i++)
                 Player.AddPrefab(Nodes[i], Placemat(Nodes[i], !(i == 1 || i == 2 || i == 6 || i == 7 || i == 9)));
-            var finger = B.Obj("TutorialFinger");
+            var finger = Make.Obj("TutorialFinger");
             finger.AddComponent<LabelTutorialFinger>();
-            B.Obj("Finger", finger.transform, 0, 0.2f, 0).AddComponent<Renderer>();
+            Make.Obj("Finger", finger.transform, 0, 0.2f, 0).AddComponent<Renderer>();
             Player.AddPrefab("TutorialFinger", finger);
-            var icon = B.Obj("SpinnerIcon");
+            var icon = Make.Obj("SpinnerIcon");
             icon.AddComponent<UISprite>();
             icon.AddComponent<PlanetRotate>().rotateAmount = new Vector3(0, 0, -180);
             Player.AddPrefab("UI/Spinner", icon);
             foreach (var (name, _) in Examples.Items)
             {
-                var item = B.Obj(name);
-                B.Obj("Mesh", item.transform, 0, 0.5f);
+                var item = Make.Obj(name);
+                Make.Obj("Mesh", item.transform, 0, 0.5f);
                 Player.AddPrefab("Examples/" + name, item);
             }
         }
@@ -42,36 +42,36 @@ namespace Scenes
         // A body-system model: the whole body and the four zoom parts (only the whole shown).
         public static GameObject Model(string name, Transform parent)
         {
-            var root = B.Obj(name, parent);
+            var root = Make.Obj(name, parent);
             for (int i = 0; i < Parts.Length; i++)
-                B.Obj("Mesh", B.Obj(Parts[i], root.transform, active: i == 0).transform).AddComponent<Renderer>();
+                Make.Obj("Mesh", Make.Obj(Parts[i], root.transform, active: i == 0).transform).AddComponent<Renderer>();
             return root;
         }
 
         // A placemat node's model: gendered parts, zoom pieces (when it has any), labels and a sub-object.
         static GameObject Placemat(string name, bool pieces)
         {
-            var root = B.Obj(name);
+            var root = Make.Obj(name);
             var meta = root.AddComponent<Anatomy_SystemMetaData>();
-            var rot = B.Obj("Rotator", root.transform);
+            var rot = Make.Obj("Rotator", root.transform);
             meta.objectRotation = rot.AddComponent<RotateObject>();
             meta.objectRotation.rotateAmount = new Vector3(0, 0, 30);
             rot.AddComponent<Animation>();
-            var data = B.Obj("SystemMetaData", rot.transform).transform;
-            var points = B.Obj("PositionPointsAR", data).transform;
-            meta.pivotPositions = new Transform[5];
-            for (int i = 0; i < 5; i++)
+            var data = Make.Obj("SystemMetaData", rot.transform).transform;
+            var points = Make.Obj("PositionPointsAR", data).transform;
+            meta.pivotPositions = new Transform[Parts.Length];
+            for (int i = 0; i < Parts.Length; i++)
             {
-                var p = B.Obj(Parts[i] + "Pos", points).transform;
+                var p = Make.Obj(Parts[i] + "Pos", points).transform;
                 p.localPosition = ZoomPos[i];
                 p.localScale = Vector3.one * ZoomScale[i];
                 meta.pivotPositions[i] = p;
             }
-            var pos = B.Obj("Positioner", data).transform;
+            var pos = Make.Obj("Positioner", data).transform;
             meta.positionerObject = pos;
             // Saved showing the whole body: the zoom pieces start hidden (SetZoom never touches them in systems without pieces).
             bool Shown(string n) => !(n.StartsWith("Head") || n.StartsWith("Torso") || n.StartsWith("Arm") || n.StartsWith("Leg"));
-            GameObject[] One(string n) => new[] { B.Obj(n, pos, active: Shown(n)) };
+            GameObject[] One(string n) => new[] { Make.Obj(n, pos, active: Shown(n)) };
             meta.maleObjects = One("Male");
             meta.femaleObjects = One("Female");
             meta.wholeBodyObjects = One("Whole");
@@ -79,10 +79,10 @@ namespace Scenes
             meta.torsoObjects = One("Torso");
             meta.armObjects = One("Arm");
             meta.legObjects = One("Leg");
-            meta.labelsToggler = B.Obj("Labels", pos);
+            meta.labelsToggler = Make.Obj("Labels", pos);
             meta.hasPieces = pieces;
-            var sub = B.Obj("Extras", pos).AddComponent<MetaDataSubObject>();
-            GameObject[] Extra(string n) => new[] { B.Obj(n, sub.transform, active: Shown(n)) };
+            var sub = Make.Obj("Extras", pos).AddComponent<MetaDataSubObject>();
+            GameObject[] Extra(string n) => new[] { Make.Obj(n, sub.transform, active: Shown(n)) };
             sub.maleObjects = Extra("MaleExtra");
             sub.femaleObjects = Extra("FemaleExtra");
             sub.headObjects = Extra("HeadExtra");

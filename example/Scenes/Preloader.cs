@@ -8,16 +8,16 @@ namespace Scenes
         public static void Build()
         {
             var ui = Ui.Root("UI Root");
-            var bar = B.Obj("LoadingBar", ui.transform, 0, -200).AddComponent<UISlider>();
+            var bar = Make.Obj("LoadingBar", ui.transform, 0, -200).AddComponent<UISlider>();
             bar.value = 0;
-            B.Sprite("Foreground", bar.transform);
-            var go = B.Obj("Preloader");
+            Make.Sprite("Foreground", bar.transform);
+            var go = Make.Obj("Preloader");
             go.AddComponent<RestoreDatasets>();
             go.AddComponent<LanguageAssets>();
             var p = go.AddComponent<PreloaderScene>();
             p.mainSceneName = "ExploreMode";
             p.loadingBar = bar;
-            B.Obj("IAPHandler").AddComponent<IAPHandler>();
+            Make.Obj("IAPHandler").AddComponent<IAPHandler>();
         }
     }
 
@@ -26,11 +26,11 @@ namespace Scenes
         // A UIRoot far from the 3D world, with an orthographic UI camera where one unit is one screen pixel.
         public static GameObject Root(string name, bool withCamera = true)
         {
-            var root = B.Obj(name, null, 10000, 0, 0);
+            var root = Make.Obj(name, null, 10000, 0, 0);
             root.AddComponent<UIRoot>();
             if (withCamera)
             {
-                var camGo = B.Obj("Camera", root.transform, 0, 0, -100);
+                var camGo = Make.Obj("Camera", root.transform, 0, 0, -100);
                 var cam = camGo.AddComponent<Camera>();
                 cam.orthographic = true;
                 cam.orthographicSize = Player.ScreenHeight / 2f;
