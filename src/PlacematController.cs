@@ -174,7 +174,6 @@ public class PlacematController : MonoBehaviour
 			// forced is needed because the node is unchanged. SpawnSystem clears isCadaver and
 			// destroys the model and its pivot.
 			SpawnSystem(currentNode, true);
-			Destroy(hackyCenterScaling);
 		}
 		else
 		{
